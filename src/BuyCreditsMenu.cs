@@ -52,7 +52,7 @@ public class BuyCreditsMenu : Menu
   {
     if (!this.HandlingRequest)
     {
-      MenuManager.Instance.ChangeMenu(MenuManager.Instance.PreviousMenu, MenuManager.Instance.PreviousMenu.TransitionObjects.Length > 0 ? MenuManager.TransitionTypes.CENTER : MenuManager.TransitionTypes.NONE, MenuManager.DisableTypes.DISABLE, MenuManager.EnableTypes.SHOW, null, string.Empty);
+      MenuManager.Instance.ChangeMenu(MenuManager.Instance.PreviousMenu, MenuManager.Instance.PreviousMenu.TransitionObjects.Length > 0 ? MenuManager.TransitionTypes.SWIPE_RIGHT : MenuManager.TransitionTypes.NONE, MenuManager.DisableTypes.DISABLE, MenuManager.EnableTypes.SHOW, null, string.Empty);
     }
   }
 

@@ -1,8 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using ObjectModel;
-using P31;
 using UnityEngine;
 
 public class InGameMenu : Menu
@@ -570,7 +568,7 @@ public class InGameMenu : Menu
 
 		possibleFreeWords.Clear();
 
-		AudioManager.Instance.Stop("POINTS_COUNT_LOOP");
+		AudioManager.Instance.Stop("POINTS_COUNT_LOOP", false);
 
 		splashParticles.SetActive(true);
 
@@ -947,7 +945,7 @@ public class InGameMenu : Menu
 				{
 					// Blinks the icon: 0.5 seconds lit, 0.1 seconds unlit.
 					booster.FeedbackTimer.Limit = booster.IconActive ? 0.1f : 0.5f;
-					UpdateBoosterIndicator(!booster.IconActive, true, (int)booster.Type);
+					UpdateBoosterIndicator(!booster.IconActive, true, BoosterData.Boosters.IndexOf(booster));
 					switch (booster.Type)
 					{
 						case Booster.BoosterType.SLOTMULT:
@@ -1337,12 +1335,12 @@ public class InGameMenu : Menu
 				SlotTile slot;
 				if (currentTile.PreviousSlotIndex < 0 || currentTile.PreviousSlotIndex >= activeSlots.Count || activeSlots[currentTile.PreviousSlotIndex].Occupied)
 				{
-					slot = InsertSlot(currentTile.PreviousSlotIndex, !ghostTile.gameObject.activeSelf);
+					slot = InsertSlot(gameTile.PreviousSlotIndex, !ghostTile.gameObject.activeSelf);
 					slotsVisible++;
 				}
 				else
 				{
-					slot = activeSlots[currentTile.PreviousSlotIndex];
+					slot = activeSlots[gameTile.PreviousSlotIndex];
 				}
 				AssignTileToSlot(currentTile, slot);
 				lastAssignedSlotIndex = slot.Index;
@@ -1954,13 +1952,13 @@ public class InGameMenu : Menu
 	{
 		booster.Active = true;
 		booster.ActivateBooster.Invoke(this);
-		GameManager.Instance.SessionSystem.CurrentSession.SessionData.ActivateBooster(BoosterData.Boosters.IndexOf(booster));
+		GameManager.Instance.SessionSystem.CurrentSession.SessionData.ActivateBooster(BoosterData.Boosters.IndexOf(booster), false);
 	}
 
 	public void DeactivateBooster(Booster booster)
 	{
 		booster.Active = false;
-		GameManager.Instance.SessionSystem.CurrentSession.SessionData.DeactivateBooster(BoosterData.Boosters.IndexOf(booster));
+		GameManager.Instance.SessionSystem.CurrentSession.SessionData.DeactivateBooster(BoosterData.Boosters.IndexOf(booster), false);
 	}
 
 	public void ActivateBoosterIndicator(bool isPlayer, int boosterType)

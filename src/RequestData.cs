@@ -51,7 +51,7 @@ public class RequestData {
 	}
 
 	public static void RequestFailed(string id, string error) {
-		MenuManager.Instance.OpenPopup("POPUP_RECONNECT_TITLE", "POPUP_RECONNECT_DESCRIPTION", "POPUP_RECONNECT_BUTTON", null);
+		MenuManager.Instance.OpenPopup("POPUP_RECONNECT_TITLE", "POPUP_RECONNECT_DESCRIPTION", "POPUP_RECONNECT_BUTTON", (System.Action)null);
 		Debug.LogError(id+" Failed: "+error);
 	}
 

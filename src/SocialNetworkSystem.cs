@@ -43,7 +43,7 @@ public class SocialNetworkSystem : MonoBehaviour
             // the login.
             if (socialNetworkEvent == null)
             {
-                socialNetworkEvent = new SocialNetworkEvent(type, SocialNetworkEventTypes.LOGIN);
+                socialNetworkEvent = new SocialNetworkEvent(type, SocialNetworkEventTypes.LOGIN, string.Empty, string.Empty);
             }
             MenuManager.Instance.OpenPopup("POPUP_LOGGING_IN_TITLE", "POPUP_LOGGING_IN_DESCRIPTION");
             switch (type)
