@@ -1335,12 +1335,12 @@ public class InGameMenu : Menu
 				SlotTile slot;
 				if (currentTile.PreviousSlotIndex < 0 || currentTile.PreviousSlotIndex >= activeSlots.Count || activeSlots[currentTile.PreviousSlotIndex].Occupied)
 				{
-					slot = InsertSlot(gameTile.PreviousSlotIndex, !ghostTile.gameObject.activeSelf);
+					slot = InsertSlot(currentTile.PreviousSlotIndex, !ghostTile.gameObject.activeSelf);
 					slotsVisible++;
 				}
 				else
 				{
-					slot = activeSlots[gameTile.PreviousSlotIndex];
+					slot = activeSlots[currentTile.PreviousSlotIndex];
 				}
 				AssignTileToSlot(currentTile, slot);
 				lastAssignedSlotIndex = slot.Index;
@@ -1781,12 +1781,12 @@ public class InGameMenu : Menu
 			SlotTile slot;
 			if (slotsVisible < 14)
 			{
-				slot = InsertSlot(currentTile.PreviousSlotIndex, !ghostTile.gameObject.activeSelf);
+				slot = InsertSlot(gameTile.PreviousSlotIndex, !ghostTile.gameObject.activeSelf);
 				slotsVisible++;
 			}
 			else
 			{
-				slot = activeSlots[currentTile.PreviousSlotIndex];
+				slot = activeSlots[gameTile.PreviousSlotIndex];
 			}
 			AssignTileToSlot(gameTile, slot);
 		}

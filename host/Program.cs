@@ -1,0 +1,223 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using UnityEngine;
+
+/// <summary>
+/// The start: plays Unity's part and no more. It loads the scene, runs frames, and passes each line
+/// typed on standard input to the game as a tap, a text or a key (see README).
+/// </summary>
+public static class Program
+{
+	private const float FRAME = 1f / 30f;
+
+	private static Menu shownMenu;
+	private static readonly Dictionary<Menu, string> shownPopups = new Dictionary<Menu, string>();
+
+	public static int Main(string[] args)
+	{
+		if (args.Length == 2 && args[0] == "--build-dictionaries")
+			return DictionaryBuilder.Build(args[1]);
+
+		Scene.Load();
+		Settle(2f);
+		string line;
+		while ((line = Console.ReadLine()) != null)
+		{
+			line = line.Trim();
+			if (line.Length == 0 || line.StartsWith("#"))
+				continue;
+			Console.WriteLine("> " + line);
+			Run(line);
+		}
+		Engine.Quit();
+		return 0;
+	}
+
+	/// <summary>
+	/// One input line: wait, show, key, type, or a tap.
+	/// </summary>
+	public static void Run(string line)
+	{
+		string[] words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+		switch (words[0])
+		{
+			case "wait":
+				Settle(float.Parse(words[1], CultureInfo.InvariantCulture));
+				return;
+			case "show":
+				Show(CurrentScreen());
+				return;
+			case "key":
+				foreach (string key in line.Split(' ').Skip(1).Where(k => k.Length > 0))
+				{
+					Engine.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), key, true));
+					Frames(2);
+				}
+				break;
+			case "type":
+				TypeText(words[1], words.Length > 2 ? words[2] : "");
+				break;
+			default:
+				Tap(words[0]);
+				break;
+		}
+		Settle(0.5f);
+	}
+
+	/// <summary>
+	/// The screen the player sees: an open popup, else the current menu.
+	/// </summary>
+	private static Menu CurrentScreen()
+	{
+		MenuManager menus = MenuManager.Instance;
+		foreach (Menu popup in new Menu[] { menus.ConfirmPopup, menus.Popup, menus.LargePopup })
+			if (popup != null && popup.gameObject.activeSelf)
+				return popup;
+		return menus.CurrentMenu;
+	}
+
+	/// <summary>
+	/// A tap sends a button's message to the screen, or OnClick to a named object under it
+	/// ("Object" or "Object.Message").
+	/// </summary>
+	private static void Tap(string name)
+	{
+		Menu screen = CurrentScreen();
+		string[] parts = name.Split('.');
+		if (parts.Length == 1 && HasMethod(screen.gameObject, name))
+		{
+			screen.SendMessage(name);
+			return;
+		}
+		if (parts.Length == 1 && screen != MenuManager.Instance.CurrentMenu && HasMethod(MenuManager.Instance.CurrentMenu.gameObject, name))
+		{
+			MenuManager.Instance.CurrentMenu.SendMessage(name);
+			return;
+		}
+		Transform target = Find(screen.transform, parts[0]) ?? Find(MenuManager.Instance.CurrentMenu.transform, parts[0]);
+		if (target == null)
+			Console.WriteLine("(nothing to tap named " + name + ")");
+		else
+			target.gameObject.SendMessage(parts.Length > 1 ? parts[1] : "OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// Text typed into an input field, named by the menu's field or by its object.
+	/// </summary>
+	private static void TypeText(string name, string text)
+	{
+		Menu screen = CurrentScreen();
+		FieldInfo field = screen.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
+		UIInput input = field?.GetValue(screen) as UIInput;
+		if (input == null)
+			input = Find(screen.transform, name)?.GetComponents<UIInput>().FirstOrDefault();
+		if (input == null)
+			Console.WriteLine("(no input field named " + name + ")");
+		else
+			input.text = text;
+	}
+
+	private static bool HasMethod(GameObject gameObject, string name)
+	{
+		return gameObject.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
+	}
+
+	private static Transform Find(Transform parent, string name)
+	{
+		foreach (Transform child in parent)
+		{
+			if (child.name == name && child.gameObject.activeInHierarchy)
+				return child;
+			Transform found = Find(child, name);
+			if (found != null)
+				return found;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Runs frames for some seconds of game time, and on while requests are in flight.
+	/// </summary>
+	public static void Settle(float seconds)
+	{
+		float end = Time.time + seconds;
+		int guard = 0;
+		while (Time.time < end || (Engine.PendingRequests > 0 && guard++ < 3000))
+		{
+			if (Engine.PendingRequests > 0)
+				Thread.Sleep(2);
+			Frames(1);
+		}
+	}
+
+	private static void Frames(int count)
+	{
+		for (int i = 0; i < count; i++)
+		{
+			Engine.Step(FRAME);
+			Report();
+		}
+	}
+
+	/// <summary>
+	/// Prints each change of menu and each popup that opens, as the player would read them.
+	/// </summary>
+	private static void Report()
+	{
+		MenuManager menus = MenuManager.Instance;
+		if (menus == null)
+			return;
+		if (menus.CurrentMenu != shownMenu)
+		{
+			shownMenu = menus.CurrentMenu;
+			if (shownMenu != null)
+				Console.WriteLine("== " + shownMenu.GetType().Name);
+		}
+		foreach (Menu popup in new Menu[] { menus.ConfirmPopup, menus.Popup, menus.LargePopup })
+		{
+			if (popup == null)
+				continue;
+			string text = popup.gameObject.activeSelf ? string.Join(" | ", Labels(popup.transform)) : null;
+			shownPopups.TryGetValue(popup, out string shown);
+			if (text != shown && text != null)
+				Console.WriteLine("[" + popup.GetType().Name + "] " + text);
+			shownPopups[popup] = text;
+		}
+	}
+
+	private static IEnumerable<string> Labels(Transform parent)
+	{
+		foreach (Transform child in parent)
+		{
+			if (!child.gameObject.activeSelf)
+				continue;
+			UILabel label = child.GetComponents<UILabel>().FirstOrDefault();
+			if (label != null && !string.IsNullOrEmpty(label.text))
+				yield return label.text.Replace("\n", " ");
+			foreach (string text in Labels(child))
+				yield return text;
+		}
+	}
+
+	private static void Show(Component screen)
+	{
+		Console.WriteLine("-- " + screen.GetType().Name);
+		foreach (Transform child in screen.transform)
+			ShowLabels(child, child.name);
+	}
+
+	private static void ShowLabels(Transform transform, string path)
+	{
+		if (!transform.gameObject.activeSelf)
+			return;
+		UILabel label = transform.GetComponents<UILabel>().FirstOrDefault();
+		if (label != null && !string.IsNullOrEmpty(label.text))
+			Console.WriteLine("  " + path + ": " + label.text.Replace("\n", " / "));
+		foreach (Transform child in transform)
+			ShowLabels(child, path + "/" + child.name);
+	}
+}

@@ -1,0 +1,78 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// Builds the scene the way Unity would load it: the root objects with the game's components, one
+/// child of "Menus" per menu class, the dictionary word lists, and the few inspector values that no
+/// code sets. Everything else comes from the engine's blank scene.
+/// </summary>
+public static class Scene
+{
+	/// <summary>
+	/// Credit packs of the shop; the inspector holds one slot per pack and a last one named BuyPremium.
+	/// </summary>
+	public const int CREDIT_PACKS = 4;
+
+	public static void Load()
+	{
+		// Localization's languages, in the order of the dictionaries.
+		Localization.instance.languages = Enum.GetNames(typeof(WordDictionaryData.Dictionaries))
+			.Select(name => (TextAsset)Resources.Load("Localization/" + name)).ToArray();
+
+		// The word lists: their dictionary is set before they wake.
+		GameObject wordLists = Inactive("WordLists");
+		foreach (WordDictionaryData.Dictionaries dictionary in Enum.GetValues(typeof(WordDictionaryData.Dictionaries)))
+			wordLists.AddComponent<WordDictionaryWordList>().dictionary = dictionary;
+		wordLists.SetActive(true);
+
+		// The menus, one child per menu class, inactive until first enabled.
+		GameObject menus = new GameObject("Menus");
+		foreach (Type type in typeof(Menu).Assembly.GetTypes().Where(t => typeof(Menu).IsAssignableFrom(t) && !t.IsAbstract).OrderBy(t => t.Name))
+		{
+			GameObject menu = Inactive(type.Name);
+			menu.transform.parent = menus.transform;
+			Component script = menu.AddComponent(type);
+			if (script is BuyCreditsMenu)
+				SetField(script, "buyCreditsObjects", Enumerable.Range(0, CREDIT_PACKS + 1).Select(i => ShopSlot(menu, i)).ToArray());
+			if (script is EndTurnMenu)
+				SetField(script, "toggleButtons", Enumerable.Range(1, 6).Select(i => Child(menu, "ToggleButton" + i).gameObject).ToArray());
+		}
+
+		new GameObject("GameCamera").AddComponent<Camera>();
+		new GameObject("AudioManager").AddComponent<AudioManager>();
+		new GameObject("MenuManager").AddComponent<MenuManager>();
+		new GameObject("Tutorial").AddComponent<CheckFirstTime>();
+		new GameObject("GameManager").AddComponent<GameManager>();
+	}
+
+	private static GameObject Inactive(string name)
+	{
+		GameObject gameObject = new GameObject(name);
+		gameObject.SetActive(false);
+		return gameObject;
+	}
+
+	private static Transform Child(GameObject parent, string name)
+	{
+		Transform child = new GameObject(name).transform;
+		child.parent = parent.transform;
+		return child;
+	}
+
+	/// <summary>
+	/// A shop slot stands under its own entry, which the paid version hides for BuyPremium.
+	/// </summary>
+	private static Transform ShopSlot(GameObject menu, int index)
+	{
+		Transform entry = Child(menu, "Entry" + (index + 1));
+		Transform slot = Child(entry.gameObject, index < CREDIT_PACKS ? "BuyCredits" + (index + 1) : "BuyPremium");
+		return slot;
+	}
+
+	private static void SetField(object target, string name, object value)
+	{
+		target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).SetValue(target, value);
+	}
+}

@@ -1,0 +1,56 @@
+// Stand-in for part of the Unity engine: Input, fed by the host (Engine.PressKey, Engine.Touch).
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public static class Input
+	{
+		internal static HashSet<KeyCode> queued = new HashSet<KeyCode>(), down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
+		internal static Touch? queuedTouch;
+		static Touch[] frameTouches = new Touch[0];
+
+		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
+		public static bool GetKey(KeyCode key) { return down.Contains(key); }
+		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
+		public static bool anyKeyDown { get { return down.Count > 0; } }
+		public static string inputString { get; private set; } = "";
+		public static Vector3 mousePosition { get; set; }
+		public static bool GetMouseButton(int button) { return button == 0 && frameTouches.Length > 0 && frameTouches[0].phase != TouchPhase.Ended; }
+		public static bool GetMouseButtonDown(int button) { return button == 0 && frameTouches.Length > 0 && frameTouches[0].phase == TouchPhase.Began; }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && frameTouches.Length > 0 && frameTouches[0].phase == TouchPhase.Ended; }
+		public static int touchCount { get { return frameTouches.Length; } }
+		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
+		public static Touch GetTouch(int index) { return frameTouches[index]; }
+		public static bool multiTouchEnabled { get; set; } = true;
+
+		/// <summary>At the start of a frame: keys pressed since the last frame go down; last frame's keys come up.</summary>
+		internal static void BeginFrame()
+		{
+			up = down;
+			down = queued;
+			queued = new HashSet<KeyCode>();
+			var text = new System.Text.StringBuilder();
+			foreach (KeyCode k in down)
+				if (k >= KeyCode.A && k <= KeyCode.Z) text.Append((char)k);
+				else if (k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) text.Append((char)k);
+				else if (k == KeyCode.Backspace) text.Append('\b');
+				else if (k == KeyCode.Return) text.Append('\n');
+			inputString = text.ToString();
+			frameTouches = queuedTouch.HasValue ? new[] { queuedTouch.Value } : new Touch[0];
+			if (queuedTouch.HasValue) mousePosition = queuedTouch.Value.position;
+			queuedTouch = null;
+		}
+	}
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+}
