@@ -118,7 +118,14 @@ public static class Program
 		if (input == null)
 			Console.WriteLine("(no input field named " + name + ")");
 		else
+		{
+			// Typing selects the field; the tap that ends it deselects it.
+			input.selected = true;
+			Frames(1);
 			input.text = text;
+			Frames(1);
+			input.selected = false;
+		}
 	}
 
 	private static bool HasMethod(GameObject gameObject, string name)

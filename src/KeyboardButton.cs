@@ -10,6 +10,8 @@ public class KeyboardButton : MonoBehaviour
 	public void Initialize(KeyboardData.KeyboardTypes _keyboardType)
 	{
 		keyboardType = _keyboardType;
+
+		transform.FindChild("Label").GetComponent<UILabel>().text = keyboardType.ToString();
 	}
 
 	public void Down(bool isDown)

@@ -10,6 +10,8 @@ public class LanguageButton : MonoBehaviour
 	public void Initialize(string _language)
 	{
 		language = _language;
+
+		transform.FindChild("Label").GetComponent<UILabel>().text = language;
 	}
 
 	public void Down(bool isDown)

@@ -1,4 +1,5 @@
 using UnityEngine;
+using System.Text.RegularExpressions;
 
 /// <summary>
 /// What differs between the device and the web player: opening links and the Facebook login.
@@ -30,10 +31,11 @@ public static class PlatformUtility
 	}
 
 	/// <summary>
-	/// True when the id is a Twitter name, so a Twitter invite can be posted to it.
+	/// True when the id is a Twitter name, so a Twitter invite can be posted to it: not an email
+	/// address, and not all digits like the ids of Facebook and anonymous players.
 	/// </summary>
 	public static bool ValidateTwitter(string id)
 	{
-		return !string.IsNullOrEmpty(id) && !id.Contains("@") && StringValidator.IsTwitterValid(id);
+		return !string.IsNullOrEmpty(id) && !id.Contains("@") && Regex.IsMatch(id, "[A-Za-z_]") && StringValidator.IsTwitterValid(id);
 	}
 }

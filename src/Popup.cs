@@ -2,16 +2,15 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The popup over the current menu: a title, a description, an optional credits reward and one
-/// button. Without a button key it is a waiting popup that only its caller closes. Both enabled
-/// and gameObject.activeSelf say whether it is open.
+/// The popup over the current menu: a title, a description (with the credits reward in place of
+/// "[credits]") and one button. Without a button key it is a waiting popup that only its caller
+/// closes. Both enabled and gameObject.activeSelf say whether it is open.
 /// </summary>
 public class Popup : Menu
 {
 	#region Unity Inspector Variables
 	public UILabel titleLabel;
 	public UILabel descriptionLabel;
-	public UILabel creditsLabel;
 	public GameObject button;
 	public UILabel buttonLabel;
 	#endregion
@@ -68,10 +67,7 @@ public class Popup : Menu
 		this.session = session;
 
 		titleLabel.text = Localization.instance.Get(titleKey);
-		descriptionLabel.text = Localization.instance.Get(descriptionKey);
-
-		creditsLabel.text = creditsReward > 0 ? creditsReward.ToString() : string.Empty;
-		creditsLabel.gameObject.SetActive(creditsReward > 0);
+		descriptionLabel.text = Localization.instance.Get(descriptionKey).Replace("[credits]", creditsReward.ToString());
 
 		bool hasButton = !string.IsNullOrEmpty(buttonKey);
 		buttonLabel.text = hasButton ? Localization.instance.Get(buttonKey) : string.Empty;

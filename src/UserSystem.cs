@@ -115,8 +115,8 @@ public class UserSystem : MonoBehaviour
 				PlayerPrefs.SetInt(type + "UserId", profile.UserID);
 				break;
 			case UserProfile.UserTypes.Email:
-				PlayerPrefs.SetString(type + "EmailID", profile.EmailID);
-				PlayerPrefs.SetString(type + "Password", profile.Password);
+				PlayerPrefs.SetString(type + "EmailID", id);
+				PlayerPrefs.SetString(type + "Password", password);
 				break;
 			default:
 				// Releases the social login's event.
@@ -300,10 +300,12 @@ public class UserSystem : MonoBehaviour
 
 	/// <summary>
 	/// Shows the credits once the other requests are done, since a finished request closes the
-	/// popup.
+	/// popup; the two frames let a menu that was just opened start its own requests first.
 	/// </summary>
 	private IEnumerator CreditsSaved(int amount)
 	{
+		yield return null;
+		yield return null;
 		while (RequestData.Requests.Count > 0)
 			yield return null;
 

@@ -14,8 +14,6 @@ namespace UnityEngine
 
 	public sealed class WaitForEndOfFrame : YieldInstruction { }
 
-	public sealed class WaitForFixedUpdate : YieldInstruction { }
-
 	/// <summary>A running coroutine: the engine resumes it when what it yielded is over.</summary>
 	public sealed class Coroutine : YieldInstruction
 	{

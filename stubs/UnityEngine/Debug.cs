@@ -1,4 +1,4 @@
-// Stand-in for part of the Unity engine: Debug, writing to the console as a development build.
+// Stand-in for part of the Unity engine: Debug, writing to the console (stdout) as a development build.
 using System;
 
 namespace UnityEngine
@@ -7,13 +7,9 @@ namespace UnityEngine
 	{
 		public static bool isDebugBuild { get { return true; } }
 		public static void Log(object message) { Console.WriteLine("[log] " + message); }
-		public static void Log(object message, Object context) { Log(message); }
 		public static void LogWarning(object message) { Console.WriteLine("[warning] " + message); }
-		public static void LogWarning(object message, Object context) { LogWarning(message); }
 		public static void LogError(object message) { Console.WriteLine("[error] " + message); }
-		public static void LogError(object message, Object context) { LogError(message); }
 		public static void LogException(Exception exception) { LogError(exception); }
 		public static void Break() { }
-		public static void DrawLine(Vector3 start, Vector3 end, Color color) { }
 	}
 }

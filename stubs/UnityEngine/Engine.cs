@@ -10,8 +10,7 @@ namespace UnityEngine
 		internal sealed class Timer
 		{
 			public MonoBehaviour owner;
-			public string name;
-			public float time, repeat;
+			public float time;
 			public Action action;
 		}
 
@@ -39,13 +38,12 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Input.queued.Add(key); }
 
 		/// <summary>A touch (also the mouse position) during the next frame only.</summary>
-		public static void Touch(Vector2 position, TouchPhase phase) { Input.queuedTouch = new Touch { position = position, phase = phase, tapCount = 1 }; }
+		public static void Touch(Vector2 position, TouchPhase phase) { Input.queuedTouch = new Touch { position = position, phase = phase }; }
 
 		/// <summary>One frame: Start for new behaviours, Update, coroutines, Invoke timers, LateUpdate, end-of-frame coroutines, deferred Destroy.</summary>
 		public static void Step(float deltaTime)
 		{
 			Time.frameCount++;
-			Time.unscaledDeltaTime = deltaTime;
 			Time.realtimeSinceStartup += deltaTime;
 			Time.deltaTime = deltaTime * Time.timeScale;
 			Time.time += Time.deltaTime;
@@ -59,8 +57,7 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray()) if (co.Ready) co.Advance();
 			foreach (Timer t in timers.ToArray())
 			{
-				if (Time.time < t.time || !timers.Contains(t)) continue;
-				if (t.repeat > 0) t.time += t.repeat; else timers.Remove(t);
+				if (Time.time < t.time || !timers.Remove(t)) continue;
 				t.action();
 			}
 			Call(live, "LateUpdate");

@@ -23,19 +23,15 @@ namespace UnityEngine
 		public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
 
 		public Transform transform { get; private set; }
-		public string tag { get; set; } = "Untagged";
-		public int layer { get; set; }
 		public bool activeSelf { get; internal set; } = true;
 		public bool activeInHierarchy
 		{
 			get { return !destroyed && activeSelf && (transform.parentTransform == null ? !template : transform.parentTransform.gameObject.activeInHierarchy); }
 		}
-		public bool active { get { return activeInHierarchy; } set { SetActive(value); } }
 		public GameObject gameObject { get { return this; } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Collider collider { get { return GetComponent<Collider>(); } }
 		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
-		public bool CompareTag(string tag) { return this.tag == tag; }
 
 		#region Activation
 		public void SetActive(bool value)
@@ -43,11 +39,6 @@ namespace UnityEngine
 			if (activeSelf == value) return;
 			activeSelf = value;
 			RefreshActivation();
-		}
-		public void SetActiveRecursively(bool state)
-		{
-			foreach (Transform child in transform.children.ToArray()) child.gameObject.SetActiveRecursively(state);
-			SetActive(state);
 		}
 		/// <summary>Sends Awake/OnEnable/OnDisable to the components of this tree after a change of activation.</summary>
 		internal void RefreshActivation()
@@ -68,11 +59,8 @@ namespace UnityEngine
 			return AddComponent(type);
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component GetComponent(string type) { return components.FirstOrDefault(c => c.GetType().Name == type); }
 		public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
 		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
-		public T GetComponentInChildren<T>() where T : Component { return GetComponentsInChildren<T>().FirstOrDefault(); }
-		public Component GetComponentInChildren(Type type) { return GetComponentsInChildren(type).FirstOrDefault(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
 		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
 		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
@@ -114,12 +102,6 @@ namespace UnityEngine
 			if (!received && options == SendMessageOptions.RequireReceiver)
 				Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
 		}
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			if (!activeInHierarchy) return;
-			SendMessage(methodName, value, SendMessageOptions.DontRequireReceiver);
-			foreach (Transform child in transform.children.ToArray()) child.gameObject.BroadcastMessage(methodName, value, options);
-		}
 		#endregion
 
 		#region Find and destroy
@@ -135,9 +117,6 @@ namespace UnityEngine
 			}
 			return null;
 		}
-		public static GameObject FindWithTag(string tag) { return all.FirstOrDefault(g => g.tag == tag && g.activeInHierarchy); }
-		public static GameObject FindGameObjectWithTag(string tag) { return FindWithTag(tag); }
-		public static GameObject[] FindGameObjectsWithTag(string tag) { return all.Where(g => g.tag == tag && g.activeInHierarchy).ToArray(); }
 
 		internal void DestroyNow()
 		{

@@ -1,4 +1,4 @@
-// Stand-in for part of the Unity engine: Handheld (full-screen movies are announced on the console).
+// Stand-in for part of the Unity engine: Handheld (a full-screen movie is announced on the console).
 using System;
 
 namespace UnityEngine
@@ -10,10 +10,6 @@ namespace UnityEngine
 			Console.WriteLine("PlayFullScreenMovie: " + path);
 			return true;
 		}
-		public static bool PlayFullScreenMovie(string path, Color bgColor, FullScreenMovieControlMode controlMode) { return PlayFullScreenMovie(path, bgColor, controlMode, FullScreenMovieScalingMode.AspectFit); }
-		public static bool PlayFullScreenMovie(string path, Color bgColor) { return PlayFullScreenMovie(path, bgColor, FullScreenMovieControlMode.Full); }
-		public static bool PlayFullScreenMovie(string path) { return PlayFullScreenMovie(path, Color.black); }
-		public static void Vibrate() { }
 	}
 
 	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }

@@ -12,12 +12,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
-		public static bool anyKeyDown { get { return down.Count > 0; } }
-		public static string inputString { get; private set; } = "";
-		public static Vector3 mousePosition { get; set; }
-		public static bool GetMouseButton(int button) { return button == 0 && frameTouches.Length > 0 && frameTouches[0].phase != TouchPhase.Ended; }
-		public static bool GetMouseButtonDown(int button) { return button == 0 && frameTouches.Length > 0 && frameTouches[0].phase == TouchPhase.Began; }
-		public static bool GetMouseButtonUp(int button) { return button == 0 && frameTouches.Length > 0 && frameTouches[0].phase == TouchPhase.Ended; }
+		public static Vector3 mousePosition { get; internal set; }
 		public static int touchCount { get { return frameTouches.Length; } }
 		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
 		public static Touch GetTouch(int index) { return frameTouches[index]; }
@@ -29,13 +24,6 @@ namespace UnityEngine
 			up = down;
 			down = queued;
 			queued = new HashSet<KeyCode>();
-			var text = new System.Text.StringBuilder();
-			foreach (KeyCode k in down)
-				if (k >= KeyCode.A && k <= KeyCode.Z) text.Append((char)k);
-				else if (k >= KeyCode.Alpha0 && k <= KeyCode.Alpha9) text.Append((char)k);
-				else if (k == KeyCode.Backspace) text.Append('\b');
-				else if (k == KeyCode.Return) text.Append('\n');
-			inputString = text.ToString();
 			frameTouches = queuedTouch.HasValue ? new[] { queuedTouch.Value } : new Touch[0];
 			if (queuedTouch.HasValue) mousePosition = queuedTouch.Value.position;
 			queuedTouch = null;
@@ -46,9 +34,6 @@ namespace UnityEngine
 	{
 		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
-		public float deltaTime { get; set; }
-		public int tapCount { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 

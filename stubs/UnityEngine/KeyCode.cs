@@ -1,12 +1,9 @@
-// Stand-in for part of the Unity engine: the KeyCode enumeration (Unity's values).
+// Stand-in for part of the Unity engine: the KeyCode enumeration (Unity's values for the keys the game reads).
 namespace UnityEngine
 {
 	public enum KeyCode
 	{
-		None = 0, Backspace = 8, Tab = 9, Clear = 12, Return = 13, Pause = 19, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		Delete = 127, KeypadEnter = 271, UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		Menu = 319, Mouse0 = 323, Mouse1, Mouse2
+		None = 0, Backspace = 8, Return = 13, Escape = 27,
+		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
 	}
 }

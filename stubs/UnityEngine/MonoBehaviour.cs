@@ -31,13 +31,10 @@ namespace UnityEngine
 			if (enabledNow) { enabledNow = false; Messages.Send(this, "OnDisable"); }
 			if (awoken) Messages.Send(this, "OnDestroy");
 			StopAllCoroutines();
-			CancelInvoke();
+			Engine.timers.RemoveAll(t => ReferenceEquals(t.owner, this));
 			Engine.behaviours.Remove(this);
 			base.DestroyNow();
 		}
-
-		public static void print(object message) { Debug.Log(message); }
-		public bool useGUILayout { get; set; }
 
 		#region Coroutines
 		public Coroutine StartCoroutine(IEnumerator routine) { return StartCoroutine(routine, null); }
@@ -49,7 +46,6 @@ namespace UnityEngine
 			Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
 			return null;
 		}
-		public Coroutine StartCoroutine_Auto(IEnumerator routine) { return StartCoroutine(routine); }
 
 		Coroutine StartCoroutine(IEnumerator routine, string methodName)
 		{
@@ -75,15 +71,10 @@ namespace UnityEngine
 		#endregion
 
 		#region Invoke
-		public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0); }
-		public void InvokeRepeating(string methodName, float time, float repeatRate)
+		public void Invoke(string methodName, float time)
 		{
-			Engine.timers.Add(new Engine.Timer { owner = this, name = methodName, time = Time.time + time, repeat = repeatRate, action = () => Messages.Invoke(this, methodName, null) });
+			Engine.timers.Add(new Engine.Timer { owner = this, time = Time.time + time, action = () => Messages.Invoke(this, methodName, null) });
 		}
-		public void CancelInvoke() { Engine.timers.RemoveAll(t => t.owner == this); }
-		public void CancelInvoke(string methodName) { Engine.timers.RemoveAll(t => t.owner == this && t.name == methodName); }
-		public bool IsInvoking(string methodName) { return Engine.timers.Any(t => t.owner == this && t.name == methodName); }
-		public bool IsInvoking() { return Engine.timers.Any(t => t.owner == this); }
 		#endregion
 	}
 }

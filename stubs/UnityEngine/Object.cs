@@ -15,7 +15,6 @@ namespace UnityEngine
 		readonly int id = ++nextId;
 
 		public virtual string name { get { return objectName; } set { objectName = value; } }
-		public int GetInstanceID() { return id; }
 		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
 		static bool IsNull(Object o) { return ReferenceEquals(o, null) || o.destroyed; }
@@ -32,22 +31,10 @@ namespace UnityEngine
 			if (original is Component c) return Cloner.CloneTree(c.gameObject).GetComponent(c.GetType());
 			return original == null ? null : (Object)original.MemberwiseClone();
 		}
-		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
-		{
-			Object copy = Instantiate(original);
-			Transform t = copy is GameObject g ? g.transform : copy is Component c ? c.transform : null;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return copy;
-		}
 		#endregion
 
 		#region Destroy
 		public static void Destroy(Object obj) { if (obj != null && !Engine.pendingDestroy.Contains(obj)) Engine.pendingDestroy.Add(obj); }
-		public static void Destroy(Object obj, float t)
-		{
-			if (t <= 0) { Destroy(obj); return; }
-			Engine.timers.Add(new Engine.Timer { time = Time.time + t, action = () => Destroy(obj) });
-		}
 		public static void DestroyImmediate(Object obj)
 		{
 			if (obj is GameObject g) g.DestroyNow();
@@ -59,7 +46,6 @@ namespace UnityEngine
 		#endregion
 
 		#region Find
-		public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).FirstOrDefault(); }
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();
@@ -94,8 +80,6 @@ namespace UnityEngine
 		{
 			var copy = new GameObject(original.name);
 			copy.activeSelf = original.activeSelf;
-			copy.tag = original.tag;
-			copy.layer = original.layer;
 			map[original] = copy;
 			map[original.transform] = copy.transform;
 			Transform t = copy.transform, o = original.transform;

@@ -39,25 +39,16 @@ namespace UnityEngine
 			if (file == null) return null;
 			switch (Path.GetExtension(file).ToLowerInvariant())
 			{
-				case ".txt": case ".bytes": case ".json": case ".csv": case ".xml":
-					asset = new TextAsset(name, File.ReadAllBytes(file)); break;
+				case ".txt": case ".bytes": case ".json": case ".csv":
+					asset = new TextAsset { name = name, text = File.ReadAllText(file) }; break;
 				case ".prefab":
 					asset = new GameObject(name) { template = true }; break;
 				case ".wav": case ".ogg": case ".mp3":
 					asset = new AudioClip { name = name }; break;
-				case ".png": case ".jpg":
-					asset = new Texture2D(0, 0) { name = name }; break;
 				default: return null;
 			}
 			return loaded[path] = asset;
 		}
-		public static Object Load(string path, Type systemTypeInstance)
-		{
-			Object asset = Load(path);
-			return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
-		}
-		public static T Load<T>(string path) where T : Object { return Load(path) as T; }
-
 		public static void UnloadUnusedAssets() { }
 	}
 }

@@ -27,16 +27,10 @@ namespace UnityEngine
 		}
 		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 localEulerAngles { get { return localRotation.eulerAngles; } set { localRotation = Quaternion.Euler(value); } }
-		public Vector3 lossyScale { get { return parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale); } }
 
 		/// <summary>Local point to world and back, in the same plain model (no scale or rotation).</summary>
 		public Vector3 TransformPoint(Vector3 point) { return position + point; }
 		public Vector3 InverseTransformPoint(Vector3 point) { return point - position; }
-
-		public void Translate(Vector3 translation) { localPosition += translation; }
-		public void Translate(float x, float y, float z) { Translate(new Vector3(x, y, z)); }
-		public void Rotate(Vector3 eulerAngles) { localRotation = localRotation * Quaternion.Euler(eulerAngles); }
-		public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
 
 		#region Tree
 		/// <summary>Setting the parent keeps the world position, as in Unity.</summary>
@@ -54,8 +48,6 @@ namespace UnityEngine
 				gameObject.RefreshActivation();
 			}
 		}
-		public void SetParent(Transform parent) { this.parent = parent; }
-		public Transform root { get { return parentTransform == null ? this : parentTransform.root; } }
 		public int childCount { get { return children.Count; } }
 		/// <summary>The blank scene: a child index past the last child is filled with blank children ("Child0", "Child1" ...).</summary>
 		public Transform GetChild(int index)
@@ -63,8 +55,6 @@ namespace UnityEngine
 			while (children.Count <= index) AddBlank("Child" + children.Count);
 			return children[index];
 		}
-		public bool IsChildOf(Transform parent) { return this == parent || (parentTransform != null && parentTransform.IsChildOf(parent)); }
-		public void DetachChildren() { foreach (Transform child in children.ToArray()) child.parent = null; }
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 
 		/// <summary>The blank scene: a missing child (or each missing level of a path "a/b") is made as a blank active object.</summary>

@@ -1,11 +1,9 @@
 // Stand-in for part of the Unity engine: WWW and WWWForm, real HTTP GETs and form POSTs through one shared HttpClient
 // (default proxy settings, so the standard http_proxy variable is honoured).
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Net;
 using System.Net.Http;
 using System.Text;
 using System.Threading;
@@ -13,33 +11,25 @@ using System.Threading.Tasks;
 
 namespace UnityEngine
 {
-	public sealed class WWW : IDisposable
+	public sealed class WWW
 	{
 		static readonly HttpClient client = new HttpClient();
 		internal static int pending;
 		volatile bool done;
+		byte[] bytes = new byte[0];
 
-		public string url { get; private set; }
-		public byte[] bytes { get; private set; } = new byte[0];
 		public string text { get { return Encoding.UTF8.GetString(bytes); } }
 		/// <summary>Null on success; the status ("404 Not Found") or the network error otherwise.</summary>
 		public string error { get; private set; }
 		public bool isDone { get { return done; } }
-		public float progress { get { return done ? 1 : 0; } }
-		public Texture2D texture { get { return new Texture2D(0, 0); } }
+		public Texture2D texture { get { return new Texture2D(1, 1); } }
 
-		public WWW(string url) : this(url, (byte[])null, null) { }
-		public WWW(string url, WWWForm form) : this(url, form.data, form.headers) { }
-		public WWW(string url, byte[] postData) : this(url, postData, null) { }
-		public WWW(string url, byte[] postData, Hashtable headers)
+		/// <summary>A GET, or a POST of the form's url-encoded body.</summary>
+		public WWW(string url, WWWForm form = null)
 		{
-			this.url = url;
-			var request = new HttpRequestMessage(postData == null ? HttpMethod.Get : HttpMethod.Post, url);
-			if (postData != null)
-			{
-				request.Content = new ByteArrayContent(postData);
-				request.Content.Headers.TryAddWithoutValidation("Content-Type", headers?["Content-Type"] as string ?? "application/x-www-form-urlencoded");
-			}
+			var request = new HttpRequestMessage(form == null ? HttpMethod.Get : HttpMethod.Post, url);
+			if (form != null)
+				request.Content = new ByteArrayContent(form.data) { Headers = { { "Content-Type", "application/x-www-form-urlencoded" } } };
 			Interlocked.Increment(ref pending);
 			Task.Run(() => Send(request));
 		}
@@ -57,10 +47,6 @@ namespace UnityEngine
 			catch (Exception e) { error = e.InnerException?.Message ?? e.Message; }
 			finally { done = true; Interlocked.Decrement(ref pending); }
 		}
-
-		public static string EscapeURL(string s) { return WebUtility.UrlEncode(s); }
-		public static string UnEscapeURL(string s) { return WebUtility.UrlDecode(s); }
-		public void Dispose() { }
 	}
 
 	/// <summary>A url-encoded form: "key=value&amp;key2=value2", escaped with Uri.EscapeDataString, in the order added.</summary>
@@ -74,6 +60,5 @@ namespace UnityEngine
 		{
 			get { return Encoding.UTF8.GetBytes(string.Join("&", fields.Select(f => Uri.EscapeDataString(f.Key) + "=" + Uri.EscapeDataString(f.Value)))); }
 		}
-		public Hashtable headers { get { return new Hashtable { { "Content-Type", "application/x-www-form-urlencoded" } }; } }
 	}
 }

@@ -1,0 +1,53 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+/// <summary>
+/// A player at the console: the host started as the README starts it, against one server
+/// stand-in, with its own saved data. Each Play runs one start of the game with the lines given.
+/// </summary>
+public sealed class Player
+{
+	private static readonly GameServer.Server server = StartServer();
+	private readonly string prefs = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid() + ".playerprefs");
+
+	public static GameServer.Server Server { get { return server; } }
+
+	private static GameServer.Server StartServer()
+	{
+		GameServer.Server started = new GameServer.Server();
+		started.Start();
+		return started;
+	}
+
+	/// <summary>
+	/// Starts the game, types the lines, and returns all it printed.
+	/// </summary>
+	public string Play(params string[] lines)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet", "\"" + Path.Combine(AppContext.BaseDirectory, "Host.dll") + "\"")
+		{
+			RedirectStandardInput = true,
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+		};
+		start.Environment["http_proxy"] = "http://127.0.0.1:" + server.Port;
+		start.Environment["GAME_PREFS"] = prefs;
+		using Process process = Process.Start(start);
+		var error = process.StandardError.ReadToEndAsync();
+		process.StandardInput.WriteLine(string.Join("\n", lines));
+		process.StandardInput.Close();
+		string output = process.StandardOutput.ReadToEnd();
+		process.WaitForExit();
+		return output + error.Result;
+	}
+
+	/// <summary>
+	/// Logs in anonymously on a first start; later starts log in by themselves.
+	/// </summary>
+	public string Login(params string[] lines)
+	{
+		return Play(new[] { "AnonymousLogin", "wait 2", "Close" }.Concat(lines));
+	}
+}
