@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using Xunit;
 
 /// <summary>
@@ -48,6 +49,6 @@ public sealed class Player
 	/// </summary>
 	public string Login(params string[] lines)
 	{
-		return Play(new[] { "AnonymousLogin", "wait 2", "Close" }.Concat(lines));
+		return Play(new[] { "AnonymousLogin", "wait 2", "CloseButton" }.Concat(lines).ToArray());
 	}
 }

@@ -1,7 +1,6 @@
 // Stand-in for part of the Unity engine: the scene's inspector links. Scenes are not written, so a serialized
 // object field that is still null when a component is added gets a blank object, as if linked in the inspector.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Reflection;
 

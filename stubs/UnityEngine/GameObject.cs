@@ -12,7 +12,6 @@ namespace UnityEngine
 		/// <summary>A prefab template loaded by Resources: active itself, but not part of the scene.</summary>
 		internal bool template;
 
-		public GameObject() : this("New Game Object") { }
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -20,7 +19,6 @@ namespace UnityEngine
 			components.Add(transform);
 			all.Add(this);
 		}
-		public GameObject(string name, params Type[] components) : this(name) { foreach (Type t in components) AddComponent(t); }
 
 		public Transform transform { get; private set; }
 		public bool activeSelf { get; internal set; } = true;
@@ -59,21 +57,19 @@ namespace UnityEngine
 			return AddComponent(type);
 		}
 		public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
-		public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
 		public T[] GetComponents<T>() where T : Component { return components.OfType<T>().ToArray(); }
 		public T[] GetComponentsInChildren<T>() where T : Component { return GetComponentsInChildren<T>(false); }
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return GetComponentsInChildren(typeof(T), includeInactive).Cast<T>().ToArray(); }
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
 		{
-			var found = new List<Component>();
-			Collect(type, includeInactive, found);
+			var found = new List<T>();
+			Collect(includeInactive, found);
 			return found.ToArray();
 		}
-		void Collect(Type type, bool includeInactive, List<Component> found)
+		void Collect<T>(bool includeInactive, List<T> found) where T : Component
 		{
 			if (!includeInactive && !activeInHierarchy) return;
-			found.AddRange(components.Where(c => type.IsInstanceOfType(c) && !c.destroyed));
-			foreach (Transform child in transform.children) child.gameObject.Collect(type, includeInactive, found);
+			found.AddRange(components.OfType<T>().Where(c => !c.destroyed));
+			foreach (Transform child in transform.children) child.gameObject.Collect(includeInactive, found);
 		}
 
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
@@ -92,7 +88,6 @@ namespace UnityEngine
 
 		#region Messages
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-		public void SendMessage(string methodName, object value) { SendMessage(methodName, value, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
 		public void SendMessage(string methodName, object value, SendMessageOptions options)
 		{

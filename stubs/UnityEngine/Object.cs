@@ -27,9 +27,8 @@ namespace UnityEngine
 		#region Instantiate
 		public static Object Instantiate(Object original)
 		{
-			if (original is GameObject g) return Cloner.CloneTree(g);
 			if (original is Component c) return Cloner.CloneTree(c.gameObject).GetComponent(c.GetType());
-			return original == null ? null : (Object)original.MemberwiseClone();
+			return Cloner.CloneTree((GameObject)original);
 		}
 		#endregion
 
