@@ -110,7 +110,9 @@ namespace UnityEngine
 				Transform t = g.transform.FindExisting(string.Join("/", parts.Skip(1)));
 				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
 			}
-			return null;
+			// An object the scene would hold is handed over blank.
+			GameObject blank = new GameObject(parts[0]);
+			return parts.Length > 1 ? blank.transform.Find(string.Join("/", parts.Skip(1))).gameObject : blank;
 		}
 
 		internal void DestroyNow()
