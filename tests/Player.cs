@@ -4,6 +4,9 @@ using System.IO;
 using System.Linq;
 using Xunit;
 
+// Players share one server stand-in, where a random opponent is whoever waits: one test at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 /// <summary>
 /// A player at the console: the host started as the README starts it, against one server
 /// stand-in, with its own saved data. Each Play runs one start of the game with the lines given.
