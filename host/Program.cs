@@ -49,7 +49,8 @@ public static class Program
 				Settle(float.Parse(words[1], CultureInfo.InvariantCulture));
 				return;
 			case "show":
-				Show(CurrentScreen());
+				// "show BaseElements" (any menu's name) shows that menu, e.g. the credits in the top bar.
+				Show(words.Length > 1 ? MenuManager.Instance.MenuScripts[words[1]] : CurrentScreen());
 				return;
 			case "key":
 				foreach (string key in line.Split(' ').Skip(1).Where(k => k.Length > 0))
@@ -60,6 +61,9 @@ public static class Program
 				break;
 			case "type":
 				TypeText(words[1], words.Length > 2 ? words[2] : "");
+				break;
+			case "pull":
+				Pull(CurrentScreen().transform);
 				break;
 			default:
 				Tap(words[0]);
@@ -98,11 +102,35 @@ public static class Program
 			MenuManager.Instance.CurrentMenu.SendMessage(name);
 			return;
 		}
-		Transform target = Find(screen.transform, parts[0]) ?? Find(MenuManager.Instance.CurrentMenu.transform, parts[0]);
+		// Else an object of the scene's root, as a button's message target (the "Tutorial" object).
+		Transform target = Find(screen.transform, parts[0]) ?? Find(MenuManager.Instance.CurrentMenu.transform, parts[0])
+			?? Engine.Roots.FirstOrDefault(g => g.name == parts[0] && g.activeInHierarchy)?.transform;
 		if (target == null)
 			Console.WriteLine("(nothing to tap named " + name + ")");
 		else
 			target.gameObject.SendMessage(parts.Length > 1 ? parts[1] : "OnClick", SendMessageOptions.DontRequireReceiver);
+	}
+
+	/// <summary>
+	/// A finger pulls the screen's list down past its top as far as it springs, then lets go; the
+	/// list notes how far past the top it went, as the project's NGUI does while it is dragged.
+	/// </summary>
+	private static void Pull(Transform screen)
+	{
+		UIDraggablePanel list = screen.GetComponentsInChildren<UIDraggablePanel>().FirstOrDefault();
+		if (list == null)
+		{
+			Console.WriteLine("(no list to pull)");
+			return;
+		}
+		for (int i = 1; i <= 10; i++)
+		{
+			list.LastTopSpringConstraint = list.topSpringConstraint * i / 10f;
+			Engine.Touch(Vector2.zero, i == 1 ? TouchPhase.Began : TouchPhase.Moved);
+			Frames(1);
+		}
+		Engine.Touch(Vector2.zero, TouchPhase.Ended);
+		Frames(1);
 	}
 
 	/// <summary>
@@ -133,8 +161,17 @@ public static class Program
 		return gameObject.GetComponents<MonoBehaviour>().Any(c => c.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null);
 	}
 
+	/// <summary>
+	/// The first active object of that name under the parent; "Slot/Button" names one under another.
+	/// </summary>
 	private static Transform Find(Transform parent, string name)
 	{
+		int slash = name.IndexOf('/');
+		if (slash > 0)
+		{
+			Transform outer = Find(parent, name.Substring(0, slash));
+			return outer == null ? null : Find(outer, name.Substring(slash + 1));
+		}
 		foreach (Transform child in parent)
 		{
 			if (child.name == name && child.gameObject.activeInHierarchy)
@@ -155,8 +192,13 @@ public static class Program
 		int guard = 0;
 		while (Time.time < end || (Engine.PendingRequests > 0 && guard++ < 3000))
 		{
+			// Game time runs on while a reply is awaited; what the reply sets off (a popup's minimum
+			// time, the next request) gets two more seconds after it, however slow the server was.
 			if (Engine.PendingRequests > 0)
+			{
 				Thread.Sleep(2);
+				end = Math.Max(end, Time.time + 2f);
+			}
 			Frames(1);
 		}
 	}
@@ -224,6 +266,17 @@ public static class Program
 		UILabel label = transform.GetComponents<UILabel>().FirstOrDefault();
 		if (label != null && !string.IsNullOrEmpty(label.text))
 			Console.WriteLine("  " + path + ": " + label.text.Replace("\n", " / "));
+		UICheckbox checkbox = transform.GetComponents<UICheckbox>().FirstOrDefault();
+		if (checkbox != null)
+			Console.WriteLine("  " + path + ": " + (checkbox.isChecked ? "[x]" : "[ ]"));
+		// An input field shows its text, as NGUI's label inside it would.
+		UIInput input = transform.GetComponents<UIInput>().FirstOrDefault();
+		if (input != null && input.text.Length > 0)
+			Console.WriteLine("  " + path + ": [" + input.text + "]");
+		// A sprite the code chose (a flag, an icon) shows its name.
+		UISprite sprite = transform.GetComponents<UISprite>().FirstOrDefault();
+		if (sprite != null && sprite.spriteName.Length > 0)
+			Console.WriteLine("  " + path + ": <" + sprite.spriteName + ">");
 		foreach (Transform child in transform)
 			ShowLabels(child, path + "/" + child.name);
 	}

@@ -38,6 +38,11 @@ public static class Scene
 				SetField(script, "buyCreditsObjects", Enumerable.Range(0, CREDIT_PACKS + 1).Select(i => ShopSlot(menu, i)).ToArray());
 			if (script is EndTurnMenu)
 				SetField(script, "toggleButtons", Enumerable.Range(1, 6).Select(i => Child(menu, "ToggleButton" + i).gameObject).ToArray());
+			// A link button whose inspector URL is the feedback form (Constants.FEEDBACK_URL, which no code reads).
+			if (script is SettingsMenu)
+				Child(menu, "FEEDBACK_BUTTON").gameObject.AddComponent<WebviewButton>().URL = Constants.FEEDBACK_URL;
+			if (script is BeginTurnMenu)
+				BoosterCheckboxes(menu);
 		}
 
 		new GameObject("GameCamera").AddComponent<Camera>();
@@ -45,6 +50,25 @@ public static class Scene
 		new GameObject("MenuManager").AddComponent<MenuManager>();
 		new GameObject("Tutorial").AddComponent<CheckFirstTime>();
 		new GameObject("GameManager").AddComponent<GameManager>();
+	}
+
+	/// <summary>
+	/// The booster buttons and the slots of the picked boosters tell the menu when they are tapped.
+	/// </summary>
+	private static void BoosterCheckboxes(GameObject menu)
+	{
+		Transform content = menu.transform.Find("Panel/Anchor_CENTER/PanelContent");
+		for (int i = 1; i <= 5; i++)
+			Checkbox(content.Find("BOOSTER_BUTTONS/" + i + "_BOOSTER"), menu, "SelectBooster" + i);
+		for (int i = 1; i <= 3; i++)
+			Checkbox(content.Find("BOOSTER_SLOTS/" + i + "_BOOSTER_SLOT"), menu, "DeselectBooster" + i);
+	}
+
+	private static void Checkbox(Transform button, GameObject receiver, string message)
+	{
+		UICheckbox checkbox = button.GetComponent<UICheckbox>();
+		checkbox.eventReceiver = receiver;
+		checkbox.functionName = message;
 	}
 
 	private static GameObject Inactive(string name)
@@ -62,12 +86,15 @@ public static class Scene
 	}
 
 	/// <summary>
-	/// A shop slot stands under its own entry, which the paid version hides for BuyPremium.
+	/// A shop slot stands under its own entry, which the paid version hides for BuyPremium; that slot
+	/// also holds the button for its information popup.
 	/// </summary>
 	private static Transform ShopSlot(GameObject menu, int index)
 	{
 		Transform entry = Child(menu, "Entry" + (index + 1));
 		Transform slot = Child(entry.gameObject, index < CREDIT_PACKS ? "BuyCredits" + (index + 1) : "BuyPremium");
+		if (index == CREDIT_PACKS)
+			Child(slot.gameObject, "InfoButton").gameObject.AddComponent<BuyPremiumInfoButton>();
 		return slot;
 	}
 

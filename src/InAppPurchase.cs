@@ -150,7 +150,7 @@ public class InAppPurchase
 
 			yield return new WaitForSeconds(MenuManager.Instance.PopupTimeLeft());
 			if(string.IsNullOrEmpty(www.error)) {
-				RequestData.RequestSuccessful("SendError", null, true);
+				RequestData.RequestSuccessful("SendError", null, false);
 			} else {
 				RequestData.RequestFailed("SendError", www.error);
 			}

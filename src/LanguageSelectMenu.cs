@@ -35,6 +35,8 @@ public class LanguageSelectMenu : Menu
 		{
 			Options.Language = language;
 			Localization.instance.currentLanguage = language;
+			// A new game is played in the chosen language, as when the options are loaded.
+			((InviteMenu)MenuManager.Instance.MenuScripts["InviteMenu"]).UpdateDictionary(Options.LanguageIndex);
 		}
 	}
 

@@ -125,6 +125,13 @@ public class UserSystem : MonoBehaviour
 		}
 		PlayerPrefs.Save();
 
+		// A new account plays the tutorial first; its welcome bonus waits, saved, for MainMenu.
+		if (profile.FirstLogin)
+		{
+			GameManager.Instance.SessionSystem.DebugSession();
+			GameManager.Instance.CurrentGameState = GameManager.GameState.INGAME;
+			return;
+		}
 		MenuManager.Instance.ChangeMenu(MenuManager.Instance.MenuScripts["MainMenu"], MenuManager.TransitionTypes.NONE, MenuManager.DisableTypes.DISABLE, MenuManager.EnableTypes.ENABLE);
 	}
 

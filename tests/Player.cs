@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -17,6 +18,16 @@ public sealed class Player
 	private readonly string prefs = Path.Combine(Path.GetTempPath(), "player-" + Guid.NewGuid() + ".playerprefs");
 
 	public static GameServer.Server Server { get { return server; } }
+
+	/// <summary>
+	/// A test's own call: in the next start the first purchase is paid (read by the billing stand-in only).
+	/// </summary>
+	public bool NextPurchaseSucceedsForTest;
+
+	/// <summary>
+	/// The machine's settings that this phone's starts get (e.g. FACEBOOK_ACCOUNT for the Facebook stand-in).
+	/// </summary>
+	public Dictionary<string, string> Environment { get; } = new Dictionary<string, string>();
 
 	private static GameServer.Server StartServer()
 	{
@@ -38,6 +49,11 @@ public sealed class Player
 		};
 		start.Environment["http_proxy"] = "http://127.0.0.1:" + server.Port;
 		start.Environment["GAME_PREFS"] = prefs;
+		foreach (KeyValuePair<string, string> setting in Environment)
+			start.Environment[setting.Key] = setting.Value;
+		if (NextPurchaseSucceedsForTest)
+			start.Environment["GOOGLE_BILLING_NEXT_PURCHASE_SUCCEEDS_FOR_TEST"] = "1";
+		NextPurchaseSucceedsForTest = false;
 		using Process process = Process.Start(start);
 		var error = process.StandardError.ReadToEndAsync();
 		process.StandardInput.WriteLine(string.Join("\n", lines));

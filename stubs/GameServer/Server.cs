@@ -58,6 +58,14 @@ namespace GameServer
 
 		public int Port { get; private set; }
 
+		/// <summary>
+		/// Set by a test: no show is on air (currentshow answers none; the upcoming ones stay).
+		/// </summary>
+		public bool NoShowOnAir { get; set; }
+
+		/// <summary>The endpoints stored without an answer of their own (show scores, purchases, purchase errors).</summary>
+		public IReadOnlyList<Dictionary<string, string>> Stored { get { lock (gate) return stored.ToList(); } }
+
 		public Server()
 		{
 			// One show on air now (an hour either side), then one a week for three weeks.
@@ -512,7 +520,10 @@ namespace GameServer
 				}
 				catch (Exception) { }
 			}
-			var answer = new Dictionary<string, string> { ["time"] = Now.ToString(CultureInfo.InvariantCulture), ["chat_id"] = key };
+			// A line's time is this time plus the game's seconds since, which the host runs faster than
+			// the clock: the chat's time never falls behind a line's, so new lines sort after old ones.
+			double latest = chat.Lines.SelectMany(l => l).Select(l => double.TryParse(l["time"], NumberStyles.Float, CultureInfo.InvariantCulture, out double t) ? t : 0).DefaultIfEmpty(0).Max();
+			var answer = new Dictionary<string, string> { ["time"] = Math.Max(Now, (long)Math.Ceiling(latest)).ToString(CultureInfo.InvariantCulture), ["chat_id"] = key };
 			int fresh = chat.Lines[other].Count - chat.Seen[side];
 			string name = other == 0 ? "owner" : "rival";
 			if (form.GetValueOrDefault("load") == "1")
@@ -544,7 +555,7 @@ namespace GameServer
 
 		string CurrentShow(out string note)
 		{
-			Show show = shows.FirstOrDefault(s => s.Start <= DateTime.Now && DateTime.Now < s.Start.AddHours(2));
+			Show show = NoShowOnAir ? null : shows.FirstOrDefault(s => s.Start <= DateTime.Now && DateTime.Now < s.Start.AddHours(2));
 			note = show == null ? "none on air" : "show " + show.Id + " " + show.Letters;
 			return show == null ? "" : ToJson(ShowData(show));
 		}

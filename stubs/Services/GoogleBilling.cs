@@ -1,5 +1,8 @@
 // Stands in for the Google Play billing plug-in (Prime31 GoogleIAB): lists the store's products with prices, and answers
-// every purchase unpaid (failed) on a later frame; only a test may let the next purchase succeed.
+// every purchase unpaid (failed) a second later (the store's dialog); only a test may let the next purchase succeed.
+// The tests' host runs in its own process, so a test reaches NextPurchaseSucceedsForTest through the environment variable
+// GOOGLE_BILLING_NEXT_PURCHASE_SUCCEEDS_FOR_TEST=1, which only tests set (tests/Player.cs) and only this file reads; no
+// start, play.sh, README command or CI sets it.
 using System;
 using System.Collections.Generic;
 
@@ -15,7 +18,7 @@ public static class GoogleBilling
 	};
 
 	/// <summary>Set by a test only: the next purchase is paid (then it turns false again).</summary>
-	public static bool NextPurchaseSucceedsForTest;
+	public static bool NextPurchaseSucceedsForTest = Environment.GetEnvironmentVariable("GOOGLE_BILLING_NEXT_PURCHASE_SUCCEEDS_FOR_TEST") == "1";
 
 	/// <summary>The listed products among the asked ids.</summary>
 	public static List<GoogleSkuInfo> QueryInventory(string[] productIds)
@@ -27,14 +30,14 @@ public static class GoogleBilling
 		return skus;
 	}
 
-	/// <summary>Answers on a later frame: succeeded(purchase token) when paid, else failed(response code, error).</summary>
+	/// <summary>Answers a second later: succeeded(purchase token) when paid, else failed(response code, error).</summary>
 	public static void PurchaseProduct(string productId, Action<string> succeeded, Action<int, string> failed)
 	{
 		bool paid = NextPurchaseSucceedsForTest;
 		NextPurchaseSucceedsForTest = false;
 		if (paid)
-			ServiceFrame.Later(() => succeeded("token-" + productId + "-" + Guid.NewGuid().ToString("N")));
+			ServiceFrame.Later(() => succeeded("token-" + productId + "-" + Guid.NewGuid().ToString("N")), 1f);
 		else
-			ServiceFrame.Later(() => failed(6, "Payment declined: " + productId + " was not paid"));
+			ServiceFrame.Later(() => failed(6, "Payment declined: " + productId + " was not paid"), 1f);
 	}
 }

@@ -7,17 +7,17 @@ public class ServiceFrame : MonoBehaviour
 {
 	private static ServiceFrame instance;
 
-	/// <summary>Runs the answer on the next frame.</summary>
-	public static void Later(Action answer)
+	/// <summary>Runs the answer on the next frame, or after some seconds.</summary>
+	public static void Later(Action answer, float seconds = 0f)
 	{
 		if (instance == null)
 			instance = new GameObject("ServiceFrame").AddComponent<ServiceFrame>();
-		instance.StartCoroutine(Answer(answer));
+		instance.StartCoroutine(Answer(answer, seconds));
 	}
 
-	private static IEnumerator Answer(Action answer)
+	private static IEnumerator Answer(Action answer, float seconds)
 	{
-		yield return null;
+		yield return seconds > 0f ? new WaitForSeconds(seconds) : null;
 		answer();
 	}
 }

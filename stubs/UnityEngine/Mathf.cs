@@ -31,7 +31,8 @@ namespace UnityEngine
 
 	public static class Random
 	{
-		static readonly System.Random random = new System.Random();
+		/// <summary>Seeded by GAME_RANDOM_SEED when set, so a test knows the letters drawn.</summary>
+		static readonly System.Random random = int.TryParse(Environment.GetEnvironmentVariable("GAME_RANDOM_SEED"), out int seed) ? new System.Random(seed) : new System.Random();
 		/// <summary>An int in [min, max) (min when max &lt;= min).</summary>
 		public static int Range(int min, int max) { return max <= min ? min : random.Next(min, max); }
 	}

@@ -1,0 +1,98 @@
+using System;
+using Xunit;
+
+public class LoginTests
+{
+	private static string NewAddress() { return "p" + Guid.NewGuid().ToString("N").Substring(0, 8) + "@example.com"; }
+
+	/// <summary>Registers the address with password "geheim" and name Anna on its own phone.</summary>
+	private static void Register(string email)
+	{
+		Assert.Contains("== MainMenu", new Player().Play("EmailLogin", "type emailAddress " + email, "type password geheim", "type displayName Anna", "Play"));
+	}
+
+	[Fact]
+	public void AnonymousPlayGetsTheBonusOnceAndTheNextStartKeepsTheAccount()
+	{
+		Player player = new Player();
+		string first = player.Play("AnonymousLogin", "show BaseElements");
+		Assert.Contains("== MainMenu", first);
+		Assert.Contains("Je hebt 50 credits verdiend!", first);
+		Assert.Contains("CREDITS/Label: 50", first);
+		string next = player.Play("show BaseElements");
+		Assert.Contains("== MainMenu", next);
+		Assert.DoesNotContain("credits verdiend", next);
+		Assert.Contains("CREDITS/Label: 50", next);
+	}
+
+	[Fact]
+	public void EmailRegistersANewAddressOnceItHasAName()
+	{
+		string output = new Player().Play("EmailLogin", "type emailAddress anna", "show",
+			"type emailAddress " + NewAddress(), "type password geheim", "show", "Play", "CloseButton", "type displayName Anna", "Play");
+		Assert.Contains("DISPLAY_NAME: [Vul een geldig e-mailadres in.]", output);
+		Assert.Contains("TITLE: Nieuwe speler? Kies een spelersnaam.", output);
+		Assert.Contains("[Popup] Ongeldige gegevens | Vul een spelersnaam in. | Verder", output);
+		Assert.True(output.IndexOf("== MainMenu") > output.IndexOf("> type displayName"));
+	}
+
+	[Fact]
+	public void EmailKnowsTheAddressOnAnotherPhoneAndRefusesAWrongPassword()
+	{
+		string email = NewAddress();
+		Register(email);
+		Player phone = new Player();
+		string wrong = phone.Play("EmailLogin", "type emailAddress " + email, "type password fout", "show", "Play");
+		Assert.Contains("DISPLAY_NAME: [Het wachtwoord is onjuist.]", wrong);
+		Assert.DoesNotContain("== MainMenu", wrong);
+		string right = phone.Play("EmailLogin", "type emailAddress " + email, "type password geheim", "show", "Play");
+		Assert.Contains("DISPLAY_NAME: [Anna]", right);
+		Assert.Contains("TITLE: Welkom terug", right);
+		Assert.Contains("== MainMenu", right);
+	}
+
+	[Fact]
+	public void ForgotPasswordChecksTheAddressSendsItAndGoesBackWithIt()
+	{
+		string email = NewAddress();
+		Register(email);
+		string output = new Player().Play("EmailLogin", "type emailAddress anna", "ForgotPassword", "Send", "CloseButton",
+			"type emailAddress " + email, "Send", "CloseButton", "Back", "show");
+		Assert.Contains("[Popup] Ongeldige gegevens | Vul een geldig e-mailadres in. | Verder", output);
+		Assert.Contains("[Popup] Wachtwoord verstuurd", output);
+		Assert.Contains("-- EmailLoginMenu", output);
+		Assert.Contains("EMAIL_ADDRESS: [" + email + "]", output);
+	}
+
+	[Fact]
+	public void FacebookLogsInTheDevicesAccountWithItsFriendsAndFailsWithoutOne()
+	{
+		Player player = new Player();
+		player.Environment["FACEBOOK_ACCOUNT"] = "4242|Fien";
+		player.Environment["FACEBOOK_FRIENDS"] = "77|Kees|1;78|Mies|0";
+		string output = player.Play("FacebookLogin", "CloseButton", "NewGame", "FacebookInvite", "show");
+		Assert.Contains("== MainMenu", output);
+		Assert.Contains("nameLabel: Kees", output);
+		Assert.Contains("nameLabel: Mies", output);
+
+		Player none = new Player();
+		none.Environment["FACEBOOK_ACCOUNT"] = "";
+		output = none.Play("FacebookLogin", "show");
+		Assert.Contains("[error] Facebook login error", output);
+		Assert.DoesNotContain("== MainMenu", output);
+		Assert.Contains("-- SplashMenu", output);
+		Assert.Contains("LOGIN_OPTIONS_MOBILE", output);
+	}
+
+	[Fact]
+	public void LogOutShowsTheLoginOptionsAndTheEmailScreenOffersTheAddress()
+	{
+		string email = NewAddress();
+		Player player = new Player();
+		player.Play("EmailLogin", "type emailAddress " + email, "type password geheim", "type displayName Anna", "Play");
+		string output = player.Play("Back", "show", "EmailLogin", "show");
+		Assert.Contains("== SplashMenu", output.Substring(output.IndexOf("> Back")));
+		Assert.Contains("LOGIN_OPTIONS_MOBILE", output);
+		Assert.Contains("EMAIL_ADDRESS: [" + email + "]", output);
+	}
+}
