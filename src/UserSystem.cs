@@ -84,7 +84,7 @@ public class UserSystem : MonoBehaviour
 
 	/// <summary>
 	/// When logged in: the profile takes the account, the login menus remember it, and the main
-	/// menu opens. An empty reply is a refusal (a wrong password for email).
+	/// menu opens (a new account's tutorial first). An empty reply is a refusal (a wrong password for email).
 	/// </summary>
 	private void UserLoggedIn(UserProfile.UserTypes userType, string id, string password, Dictionary<string, object> data)
 	{

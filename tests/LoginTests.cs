@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Xunit;
 
 public class LoginTests
@@ -8,14 +9,14 @@ public class LoginTests
 	/// <summary>Registers the address with password "geheim" and name Anna on its own phone.</summary>
 	private static void Register(string email)
 	{
-		Assert.Contains("== MainMenu", new Player().Play("EmailLogin", "type emailAddress " + email, "type password geheim", "type displayName Anna", "Play"));
+		Assert.Contains("== MainMenu", new Player().Play(new[] { "EmailLogin", "type emailAddress " + email, "type password geheim", "type displayName Anna", "Play", "wait 2" }.Concat(Player.Tutorial).ToArray()));
 	}
 
 	[Fact]
 	public void AnonymousPlayGetsTheBonusOnceAndTheNextStartKeepsTheAccount()
 	{
 		Player player = new Player();
-		string first = player.Play("AnonymousLogin", "show BaseElements");
+		string first = player.Play(new[] { "AnonymousLogin", "wait 2" }.Concat(Player.Tutorial).Append("show BaseElements").ToArray());
 		Assert.Contains("== MainMenu", first);
 		Assert.Contains("Je hebt 50 credits verdiend!", first);
 		Assert.Contains("CREDITS/Label: 50", first);
@@ -28,8 +29,8 @@ public class LoginTests
 	[Fact]
 	public void EmailRegistersANewAddressOnceItHasAName()
 	{
-		string output = new Player().Play("EmailLogin", "type emailAddress anna", "show",
-			"type emailAddress " + NewAddress(), "type password geheim", "show", "Play", "CloseButton", "type displayName Anna", "Play");
+		string output = new Player().Play(new[] { "EmailLogin", "type emailAddress anna", "show",
+			"type emailAddress " + NewAddress(), "type password geheim", "show", "Play", "CloseButton", "type displayName Anna", "Play", "wait 2" }.Concat(Player.Tutorial).ToArray());
 		Assert.Contains("DISPLAY_NAME: [Vul een geldig e-mailadres in.]", output);
 		Assert.Contains("TITLE: Nieuwe speler? Kies een spelersnaam.", output);
 		Assert.Contains("[Popup] Ongeldige gegevens | Vul een spelersnaam in. | Verder", output);
@@ -70,7 +71,7 @@ public class LoginTests
 		Player player = new Player();
 		player.Environment["FACEBOOK_ACCOUNT"] = "4242|Fien";
 		player.Environment["FACEBOOK_FRIENDS"] = "77|Kees|1;78|Mies|0";
-		string output = player.Play("FacebookLogin", "CloseButton", "NewGame", "FacebookInvite", "show");
+		string output = player.Play(new[] { "FacebookLogin", "wait 2" }.Concat(Player.Tutorial).Concat(new[] { "wait 2", "CloseButton", "NewGame", "FacebookInvite", "show" }).ToArray());
 		Assert.Contains("== MainMenu", output);
 		Assert.Contains("nameLabel: Kees", output);
 		Assert.Contains("nameLabel: Mies", output);
@@ -89,7 +90,7 @@ public class LoginTests
 	{
 		string email = NewAddress();
 		Player player = new Player();
-		player.Play("EmailLogin", "type emailAddress " + email, "type password geheim", "type displayName Anna", "Play");
+		player.Play(new[] { "EmailLogin", "type emailAddress " + email, "type password geheim", "type displayName Anna", "Play", "wait 2" }.Concat(Player.Tutorial).Append("CloseButton").ToArray());
 		string output = player.Play("Back", "show", "EmailLogin", "show");
 		Assert.Contains("== SplashMenu", output.Substring(output.IndexOf("> Back")));
 		Assert.Contains("LOGIN_OPTIONS_MOBILE", output);

@@ -64,10 +64,21 @@ public sealed class Player
 	}
 
 	/// <summary>
-	/// Logs in anonymously on a first start; later starts log in by themselves.
+	/// A new account's tutorial (Dutch) played through from its first popup to Continue on EndTurnMenu.
+	/// </summary>
+	public static readonly string[] Tutorial = { "CloseButton", "key T A F E L Return", "CloseButton", "key W A T E R Return", "CloseButton", "wait 125", "Continue" };
+
+	/// <summary>
+	/// Logs in anonymously on a first start, plays the new account's tutorial through to MainMenu and
+	/// closes the welcome credits; then starts the game again (it logs in by itself) with the lines
+	/// and returns what that start printed. Later starts log in by themselves (use Play).
 	/// </summary>
 	public string Login(params string[] lines)
 	{
-		return Play(new[] { "AnonymousLogin", "wait 2", "CloseButton" }.Concat(lines).ToArray());
+		bool paid = NextPurchaseSucceedsForTest;
+		string tutorial = Play(new[] { "AnonymousLogin", "wait 2" }.Concat(Tutorial).Concat(new[] { "wait 2", "CloseButton" }).ToArray());
+		Assert.Contains("> Continue\n== MainMenu\n[Popup] Credits verdiend", tutorial);
+		NextPurchaseSucceedsForTest = paid;
+		return Play(new[] { "wait 2" }.Concat(lines).ToArray());
 	}
 }

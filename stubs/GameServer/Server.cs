@@ -387,6 +387,9 @@ namespace GameServer
 			else
 			{
 				string rival = rivalType + "_" + (rivalType == "A" ? rivalId : rivalId.ToLowerInvariant());
+				// A player who linked or merged that address already has an alias of another kind.
+				Player known = Find(rival) ?? players.Values.FirstOrDefault(x => rivalType == "E" ? x.Email == rivalId.ToLowerInvariant() : rivalType == "F" ? x.Facebook == rivalId : rivalType == "T" && x.Twitter == rivalId.ToLowerInvariant());
+				if (known != null) rival = known.MergedInto ?? known.Alias;
 				note = owner + " invites " + rival;
 				if (rival == owner || rivalType.Length != 1) return "";
 				g = new Game { Owner = owner, Rival = rival, Turn = 0, RivalName = name, RivalPicture = picture };
