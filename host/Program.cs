@@ -190,7 +190,7 @@ public static class Program
 	{
 		float end = Time.time + seconds;
 		int guard = 0;
-		while (Time.time < end || (Engine.PendingRequests > 0 && guard++ < 3000))
+		while (Time.time < end || ((Engine.PendingRequests > 0 || Loading()) && guard++ < 3000))
 		{
 			// Game time runs on while a reply is awaited; what the reply sets off (a popup's minimum
 			// time, the next request) gets two more seconds after it, however slow the server was.
@@ -201,6 +201,15 @@ public static class Program
 			}
 			Frames(1);
 		}
+	}
+
+	/// <summary>
+	/// The loading screen covers the menus: nothing can be tapped until it is gone.
+	/// </summary>
+	private static bool Loading()
+	{
+		LoadingScreen loading = MenuManager.Instance == null ? null : MenuManager.Instance.Transition.LoadingScreen;
+		return loading != null && loading.gameObject.activeSelf;
 	}
 
 	private static void Frames(int count)

@@ -20,11 +20,6 @@ public sealed class Player
 	public static GameServer.Server Server { get { return server; } }
 
 	/// <summary>
-	/// A test's own call: in the next start the first purchase is paid (read by the billing stand-in only).
-	/// </summary>
-	public bool NextPurchaseSucceedsForTest;
-
-	/// <summary>
 	/// The machine's settings that this phone's starts get (e.g. FACEBOOK_ACCOUNT for the Facebook stand-in).
 	/// </summary>
 	public Dictionary<string, string> Environment { get; } = new Dictionary<string, string>();
@@ -51,9 +46,6 @@ public sealed class Player
 		start.Environment["GAME_PREFS"] = prefs;
 		foreach (KeyValuePair<string, string> setting in Environment)
 			start.Environment[setting.Key] = setting.Value;
-		if (NextPurchaseSucceedsForTest)
-			start.Environment["GOOGLE_BILLING_NEXT_PURCHASE_SUCCEEDS_FOR_TEST"] = "1";
-		NextPurchaseSucceedsForTest = false;
 		using Process process = Process.Start(start);
 		var error = process.StandardError.ReadToEndAsync();
 		process.StandardInput.WriteLine(string.Join("\n", lines));
@@ -75,10 +67,42 @@ public sealed class Player
 	/// </summary>
 	public string Login(params string[] lines)
 	{
-		bool paid = NextPurchaseSucceedsForTest;
 		string tutorial = Play(new[] { "AnonymousLogin", "wait 2" }.Concat(Tutorial).Concat(new[] { "wait 2", "CloseButton" }).ToArray());
 		Assert.Contains("> Continue\n== MainMenu\n[Popup] Credits verdiend", tutorial);
-		NextPurchaseSucceedsForTest = paid;
 		return Play(new[] { "wait 2" }.Concat(lines).ToArray());
+	}
+
+	/// <summary>
+	/// Starts the game inside the test's own process, so that a step may be a test's own call (an
+	/// Action) between the lines. The game's statics live on, so this runs once per test process.
+	/// </summary>
+	public string PlayHere(params object[] steps)
+	{
+		System.Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:" + server.Port);
+		System.Environment.SetEnvironmentVariable("GAME_PREFS", prefs);
+		TextWriter console = Console.Out;
+		StringWriter output = new StringWriter();
+		Console.SetOut(output);
+		try
+		{
+			Scene.Load();
+			Program.Settle(2f);
+			foreach (object step in steps)
+			{
+				if (step is Action call)
+					call();
+				else
+				{
+					Console.WriteLine("> " + step);
+					Program.Run((string)step);
+				}
+			}
+			UnityEngine.Engine.Quit();
+		}
+		finally
+		{
+			Console.SetOut(console);
+		}
+		return output.ToString();
 	}
 }

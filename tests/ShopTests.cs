@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using Xunit;
@@ -31,21 +32,17 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void PaidCreditsAreAddedAndThePurchaseStored()
+	public void PaidCreditsAndRemovalOfAdsAreGrantedStoredAndLastAfterARestart()
 	{
 		int purchases = Stored("save_purchase.php", "product_id", "inapp_credits_1");
-		Player player = new Player { NextPurchaseSucceedsForTest = true };
-		string output = player.Login("PromoButton", "Button", "wait 2");
-		Assert.Contains("[Popup] Credits verdiend | Je hebt 250 credits verdiend!", output);
-		Assert.Equal(purchases + 1, Stored("save_purchase.php", "product_id", "inapp_credits_1"));
-	}
-
-	[Fact]
-	public void PaidRemovalOfAdsLastsAfterARestart()
-	{
-		Player player = new Player { NextPurchaseSucceedsForTest = true };
-		string bought = player.Login("PromoButton", "InfoButton", "CloseButton", "BuyPremium/Button", "wait 2", "CloseButton", "Back", "REMOVEADS_BUTTON");
+		Action paid = () => GoogleBilling.NextPurchaseSucceedsForTest = true;
+		Player player = new Player();
+		player.Login();
+		string bought = player.PlayHere("wait 2", "PromoButton", paid, "Button", "wait 2", "CloseButton",
+			"InfoButton", "CloseButton", paid, "BuyPremium/Button", "wait 2", "CloseButton", "Back", "REMOVEADS_BUTTON");
 		string restarted = player.Play("wait 1", "REMOVEADS_BUTTON", "PromoButton", "show");
+		Assert.Contains("[Popup] Credits verdiend | Je hebt 250 credits verdiend!", bought);
+		Assert.Equal(purchases + 1, Stored("save_purchase.php", "product_id", "inapp_credits_1"));
 		Assert.Contains("[Popup] Advertenties verwijderen | Koop de versie zonder advertenties", bought);
 		Assert.Contains("[Popup] Advertenties verwijderd", bought);
 		Assert.Contains("(nothing to tap named REMOVEADS_BUTTON)", bought);

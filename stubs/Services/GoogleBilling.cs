@@ -1,8 +1,6 @@
 // Stands in for the Google Play billing plug-in (Prime31 GoogleIAB): lists the store's products with prices, and answers
-// every purchase unpaid (failed) a second later (the store's dialog); only a test may let the next purchase succeed.
-// The tests' host runs in its own process, so a test reaches NextPurchaseSucceedsForTest through the environment variable
-// GOOGLE_BILLING_NEXT_PURCHASE_SUCCEEDS_FOR_TEST=1, which only tests set (tests/Player.cs) and only this file reads; no
-// start, play.sh, README command or CI sets it.
+// every purchase unpaid (failed) a second later (the store's dialog); only a test's own call may let the next purchase
+// succeed (NextPurchaseSucceedsForTest, from a game the test runs in its own process).
 using System;
 using System.Collections.Generic;
 
@@ -18,7 +16,7 @@ public static class GoogleBilling
 	};
 
 	/// <summary>Set by a test only: the next purchase is paid (then it turns false again).</summary>
-	public static bool NextPurchaseSucceedsForTest = Environment.GetEnvironmentVariable("GOOGLE_BILLING_NEXT_PURCHASE_SUCCEEDS_FOR_TEST") == "1";
+	public static bool NextPurchaseSucceedsForTest;
 
 	/// <summary>The listed products among the asked ids.</summary>
 	public static List<GoogleSkuInfo> QueryInventory(string[] productIds)
