@@ -188,6 +188,8 @@ public static class Program
 	/// </summary>
 	public static void Settle(float seconds)
 	{
+		// What the input opened at once is seen before the next frame can close it.
+		Report();
 		float end = Time.time + seconds;
 		int guard = 0;
 		while (Time.time < end || ((Engine.PendingRequests > 0 || Loading()) && guard++ < 3000))

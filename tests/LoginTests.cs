@@ -79,7 +79,7 @@ public class LoginTests
 		Player none = new Player();
 		none.Environment["FACEBOOK_ACCOUNT"] = "";
 		output = none.Play("FacebookLogin", "show");
-		Assert.Contains("[error] Facebook login error", output);
+		Assert.Contains("[Popup] Inloggen | Bezig met inloggen...\n[error] Facebook login error", output);
 		Assert.DoesNotContain("== MainMenu", output);
 		Assert.Contains("-- SplashMenu", output);
 		Assert.Contains("LOGIN_OPTIONS_MOBILE", output);
