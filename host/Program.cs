@@ -65,6 +65,9 @@ public static class Program
 			case "pull":
 				Pull(CurrentScreen().transform);
 				break;
+			case "touch":
+				TouchAt(words[1]);
+				break;
 			default:
 				Tap(words[0]);
 				break;
@@ -131,6 +134,28 @@ public static class Program
 		}
 		Engine.Touch(Vector2.zero, TouchPhase.Ended);
 		Frames(1);
+	}
+
+	/// <summary>
+	/// A finger touches the screen where the menu's camera shows the object (its collider's centre if it has
+	/// one), holds it there a few frames, and lets go.
+	/// </summary>
+	private static void TouchAt(string name)
+	{
+		Menu screen = CurrentScreen();
+		Transform target = Find(screen.transform, name);
+		if (target == null)
+		{
+			Console.WriteLine("(nothing to touch named " + name + ")");
+			return;
+		}
+		Collider collider = target.GetComponents<Collider>().FirstOrDefault();
+		Vector3 place = screen.MenuCamera.GetComponent<Camera>().WorldToScreenPoint(collider != null ? collider.bounds.center : target.position);
+		for (int i = 0; i < 4; i++)
+		{
+			Engine.Touch(place, i == 0 ? TouchPhase.Began : i < 3 ? TouchPhase.Stationary : TouchPhase.Ended);
+			Frames(1);
+		}
 	}
 
 	/// <summary>
@@ -288,6 +313,10 @@ public static class Program
 		UISprite sprite = transform.GetComponents<UISprite>().FirstOrDefault();
 		if (sprite != null && sprite.spriteName.Length > 0)
 			Console.WriteLine("  " + path + ": <" + sprite.spriteName + ">");
+		// A list that has scrolled shows where its view is (the centre of NGUI's clip area).
+		UIDraggablePanel list = transform.GetComponents<UIDraggablePanel>().FirstOrDefault();
+		if (list != null && list.panel.clipRange.y != 0)
+			Console.WriteLine("  " + path + ": (scrolled to " + list.panel.clipRange.y.ToString(CultureInfo.InvariantCulture) + ")");
 		foreach (Transform child in transform)
 			ShowLabels(child, path + "/" + child.name);
 	}

@@ -34,6 +34,11 @@ public static class Scene
 			GameObject menu = Inactive(type.Name);
 			menu.transform.parent = menus.transform;
 			Component script = menu.AddComponent(type);
+			// The menu's camera sees the menu's layout height across the screen (as NGUI's root scales it).
+			menu.transform.Find("Camera").gameObject.AddComponent<Camera>().orthographicSize = ((Menu)script).MenuWidth * Screen.height / Screen.width / 2f;
+			// The friends' rows are laid out in the list's table.
+			if (script is FacebookInviteMenu)
+				SetField(script, "facebookFriendButtonHolder", menu.transform.Find("SCROLLVIEW_PANEL/TABLE").gameObject);
 			if (script is BuyCreditsMenu)
 				SetField(script, "buyCreditsObjects", Enumerable.Range(0, CREDIT_PACKS + 1).Select(i => ShopSlot(menu, i)).ToArray());
 			if (script is EndTurnMenu)

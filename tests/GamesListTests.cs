@@ -76,9 +76,12 @@ public class GamesListTests
 		string id = (Guid.NewGuid().GetHashCode() & 0xffffff).ToString();
 		player.Environment["FACEBOOK_ACCOUNT"] = id + "|Fay";
 		player.Environment["FACEBOOK_FRIENDS"] = id + "1|Bert Bee;" + id + "2|Ann Apple|1;" + id + "3|Carl Cee";
-		string output = player.Login("NewGame", "FacebookInvite", "wait 3", "show", "001_facebookFriendButton(Clone)/Button", "wait 3", "show");
+		string output = player.Login("NewGame", "FacebookInvite", "wait 3", "touch Slider/003_sliderObjectPrefab(Clone)", "show",
+			"001_facebookFriendButton(Clone)/Button", "wait 3", "show");
 		Assert.Contains("000_facebookFriendButton(Clone)/Button/nameLabel: Ann Apple", output);
 		Assert.Contains("001_facebookFriendButton(Clone)/Button/nameLabel: Bert Bee", output);
+		// The letter C jumps the list to Carl's row, the third of one-unit rows: its view goes to 125 - 2.5.
+		Assert.Contains("SCROLLVIEW_PANEL: (scrolled to 122.5)", output);
 		Assert.Contains("RIVAL_NAME: Bert Bee", output);
 	}
 
