@@ -88,12 +88,6 @@ namespace GameServer
 			_ = AcceptLoop(listener);
 		}
 
-		public void Stop()
-		{
-			listener?.Stop();
-			listener = null;
-		}
-
 		async Task AcceptLoop(TcpListener l)
 		{
 			while (true)

@@ -3,7 +3,7 @@ using UnityEngine;
 
 public class UIFont
 {
-	public enum SymbolStyle { None, Uncolored, Colored }
+	public enum SymbolStyle { None, Uncolored }
 
 	/// <summary>The size of the text printed at scale 1, in ems as NGUI gives it (the label's scale is its pixel size):
 	/// half an em per character of the longest line, one em per line.</summary>

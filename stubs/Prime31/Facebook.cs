@@ -6,9 +6,9 @@ using System.Collections.Generic;
 
 namespace Prime31
 {
-	public enum FacebookSessionDefaultAudience { None, OnlyMe, Friends, Everyone }
+	public enum FacebookSessionDefaultAudience { Everyone }
 
-	public enum HTTPVerb { GET, POST, PUT, DELETE }
+	public enum HTTPVerb { GET, POST }
 
 	public static class FacebookManager
 	{

@@ -19,9 +19,6 @@ namespace UnityEngine
 		internal static readonly List<Timer> timers = new List<Timer>();
 		internal static readonly List<Object> pendingDestroy = new List<Object>();
 
-		/// <summary>The folder Resources.Load reads (default: src/Resources, found by walking up).</summary>
-		public static string ResourcesPath { get { return Resources.Folder; } set { Resources.Folder = value; } }
-
 		/// <summary>WWW requests still in flight, or done but not yet resumed by the coroutine that waits for them.</summary>
 		public static int PendingRequests
 		{
@@ -34,7 +31,7 @@ namespace UnityEngine
 		/// <summary>Root objects of the scene (not prefab templates).</summary>
 		public static IEnumerable<GameObject> Roots { get { return GameObject.all.Where(g => g.transform.parent == null && !g.template).ToArray(); } }
 
-		/// <summary>The key reads GetKeyDown and GetKey during the next frame, and GetKeyUp the frame after.</summary>
+		/// <summary>The key reads GetKeyDown during the next frame, and GetKeyUp the frame after.</summary>
 		public static void PressKey(KeyCode key) { Input.queued.Add(key); }
 
 		/// <summary>A touch (also the mouse position) during the next frame only.</summary>

@@ -12,6 +12,6 @@ namespace UnityEngine
 		}
 	}
 
-	public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
-	public enum FullScreenMovieScalingMode { None, AspectFit, AspectFill, Fill }
+	public enum FullScreenMovieControlMode { Full }
+	public enum FullScreenMovieScalingMode { AspectFit }
 }

@@ -10,11 +10,9 @@ namespace UnityEngine
 		static Touch[] frameTouches = new Touch[0];
 
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
-		public static bool GetKey(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 		public static Vector3 mousePosition { get; internal set; }
 		public static int touchCount { get { return frameTouches.Length; } }
-		public static Touch[] touches { get { return (Touch[])frameTouches.Clone(); } }
 		public static Touch GetTouch(int index) { return frameTouches[index]; }
 		public static bool multiTouchEnabled { get; set; } = true;
 

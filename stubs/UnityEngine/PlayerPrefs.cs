@@ -27,8 +27,7 @@ namespace UnityEngine
 						string[] parts = line.Split('\t');
 						if (parts.Length != 3) continue;
 						string key = Unescape(parts[0]), value = Unescape(parts[2]);
-						prefs[key] = parts[1] == "int" ? int.Parse(value, CultureInfo.InvariantCulture)
-							: parts[1] == "float" ? float.Parse(value, CultureInfo.InvariantCulture) : (object)value;
+						prefs[key] = parts[1] == "int" ? int.Parse(value, CultureInfo.InvariantCulture) : (object)value;
 					}
 				return prefs;
 			}
@@ -49,7 +48,7 @@ namespace UnityEngine
 
 		public static void Save()
 		{
-			File.WriteAllLines(FilePath, Prefs.Select(p => Escape(p.Key) + "\t" + (p.Value is int ? "int" : p.Value is float ? "float" : "string") + "\t"
+			File.WriteAllLines(FilePath, Prefs.Select(p => Escape(p.Key) + "\t" + (p.Value is int ? "int" : "string") + "\t"
 				+ Escape(Convert.ToString(p.Value, CultureInfo.InvariantCulture))));
 		}
 
@@ -57,10 +56,8 @@ namespace UnityEngine
 		static T Get<T>(string key, T defaultValue) { return Prefs.TryGetValue(key, out object v) && v is T t ? t : defaultValue; }
 
 		public static void SetInt(string key, int value) { Set(key, value); }
-		public static void SetFloat(string key, float value) { Set(key, value); }
 		public static void SetString(string key, string value) { Set(key, value ?? ""); }
 		public static int GetInt(string key, int defaultValue = 0) { return Get(key, defaultValue); }
-		public static float GetFloat(string key, float defaultValue = 0) { return Get(key, defaultValue); }
 		public static string GetString(string key, string defaultValue = "") { return Get(key, defaultValue); }
 		public static bool HasKey(string key) { return Prefs.ContainsKey(key); }
 		public static void DeleteKey(string key) { if (Prefs.Remove(key)) Save(); }

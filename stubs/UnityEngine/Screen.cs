@@ -5,6 +5,5 @@ namespace UnityEngine
 	{
 		public static int width { get { return 640; } }
 		public static int height { get { return 960; } }
-		public static float dpi { get { return 320; } }
 	}
 }

@@ -48,7 +48,6 @@ namespace UnityEngine
 				gameObject.RefreshActivation();
 			}
 		}
-		public int childCount { get { return children.Count; } }
 		/// <summary>The blank scene: a child index past the last child is filled with blank children ("Child0", "Child1" ...).</summary>
 		public Transform GetChild(int index)
 		{
