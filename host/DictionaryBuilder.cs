@@ -5,8 +5,8 @@ using System.Text.RegularExpressions;
 
 /// <summary>
 /// The build step that makes the dictionary files: reads Debian's word lists, keeps the words
-/// written in the letters a-z only (so names, possessives and accented words are left out),
-/// upper-cases them and stores each scrambled, joined by the scrambler's delimiter.
+/// written in the letters a-z only (so names, possessives and accented words are left out) that
+/// fit the word bar's slots, upper-cases them and stores each scrambled, joined by the scrambler's delimiter.
 /// </summary>
 public static class DictionaryBuilder
 {
@@ -42,7 +42,7 @@ public static class DictionaryBuilder
 			foreach (string line in File.ReadLines(source.Value))
 			{
 				string word = line.Trim();
-				if (letters.IsMatch(word) && seen.Add(word))
+				if (letters.IsMatch(word) && word.Length <= Constants.MAX_SLOTS_VISIBLE && seen.Add(word))
 				{
 					tokens.Add(WordDictionaryWordList.Encrypt(word.ToUpperInvariant()));
 				}

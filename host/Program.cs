@@ -50,7 +50,11 @@ public static class Program
 				return;
 			case "show":
 				// "show BaseElements" (any menu's name) shows that menu, e.g. the credits in the top bar.
-				Show(words.Length > 1 ? MenuManager.Instance.MenuScripts[words[1]] : CurrentScreen());
+				Menu menu = CurrentScreen();
+				if (words.Length > 1 && !MenuManager.Instance.MenuScripts.TryGetValue(words[1], out menu))
+					Console.WriteLine("(no screen named " + words[1] + ")");
+				else
+					Show(menu);
 				return;
 			case "key":
 				foreach (string key in line.Split(' ').Skip(1).Where(k => k.Length > 0))

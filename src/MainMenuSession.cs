@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// A game in MainMenu's lists: the opponent, the wins on both sides and whose turn it is. A tap
-/// opens the game; while the list is managed, its delete button removes it.
+/// opens the game in the player's turn; while the list is managed, its delete button removes it.
 /// </summary>
 public class MainMenuSession : MonoBehaviour
 {
@@ -61,7 +61,8 @@ public class MainMenuSession : MonoBehaviour
 
 	public void OnClick()
 	{
-		if (!MenuManager.Instance.CurrentMenu.HandlingRequest)
+		// The server answers with the round of whoever's turn it is, so only that player loads it
+		if (!MenuManager.Instance.CurrentMenu.HandlingRequest && session.MyTurn)
 		{
 			GameManager.Instance.SessionSystem.LoadSessionData(session);
 		}

@@ -1,4 +1,7 @@
+using System;
 using System.Linq;
+using System.Text.RegularExpressions;
+using UnityEngine;
 using Xunit;
 
 /// <summary>
@@ -63,6 +66,25 @@ public class TurnTests
 	}
 
 	[Fact]
+	public void TheFreeWordFitsTheWordBarIsPlacedWholeAndScores()
+	{
+		foreach (WordDictionaryData.Dictionaries dictionary in Enum.GetValues(typeof(WordDictionaryData.Dictionaries)))
+		{
+			string[] stored = ((TextAsset)Resources.Load("Data/Dictionaries/" + dictionary)).text.Split(LetrzScrambler.instance.delimiter);
+			Assert.True(stored.Max(word => WordDictionaryWordList.Decrypt(word).Length) <= Constants.MAX_SLOTS_VISIBLE, dictionary + " holds a word longer than the word bar");
+		}
+		// Merging an email account's credits pays for the free words (75)
+		string email = "free" + Guid.NewGuid().ToString("N") + "@example.com";
+		new Player().Play(new[] { "EmailLogin", "type emailAddress " + email, "type password secret", "type displayName Mia", "Play", "wait 2" }.Concat(Player.Tutorial).Append("wait 4").ToArray());
+		new Player().Login("NewGame", "RandomOpponent", "wait 3");
+		string output = Seeded().Login("Settings", "MergeAccount", "type emailAddress " + email, "type password secret", "Merge", "CloseButton", "Back", "Back",
+			"NewGame", "RandomOpponent", "wait 6", "4_BOOSTER", "BeginTurn", "wait 10", "key Return", "wait 3", "show");
+		string free = Regex.Match(output, @"Free word: (\w+)").Groups[1].Value;
+		Assert.Contains("PlayWord: " + free + " replay: False", output);
+		Assert.Matches("PLAYER_WORD\\(Clone\\)/Word: " + free + "\\s+\\S+Score: [1-9]", output);
+	}
+
+	[Fact]
 	public void ExtraTimeAddsTwentySecondsBeforeTheRoundEnds()
 	{
 		var (_, _, output) = Paired("2_BOOSTER", "BeginTurn", "wait 131", "show", "wait 12");
@@ -72,14 +94,17 @@ public class TurnTests
 	}
 
 	[Fact]
-	public void TheRoundEndsInItsReplayAndTheTurnPasses()
+	public void TheRoundEndsInItsReplayAndTheTurnPassesToTheOpponentAlone()
 	{
-		var (first, _, output) = Paired("BeginTurn", "wait 1", "key B I E R Return", "key V I E R Return", "wait 125", "show", "Continue");
+		var (first, second, output) = Paired("BeginTurn", "wait 1", "key B I E R Return", "key V I E R Return", "wait 125", "show", "Continue");
+		// In the opponent's turn the row loads nothing (no loading popup) and starts no round
+		string tapped = second.Play("000_theirTurnGameSessionPrefab(Clone)", "wait 3", "show");
 		Assert.Contains("OWNER_SCORE: 15", output);
 		Assert.Contains("ownerWordObject: vier", output);
 		Assert.Contains("ResultLabel: Herhaling", output);
 		Assert.Contains("> Continue\n== MainMenu", output);
 		Assert.Contains("STATUS: Jouw beurt", first.Play("show"));
+		Assert.Contains("> 000_theirTurnGameSessionPrefab(Clone)\n> wait 3\n> show\n-- MainMenu", tapped);
 	}
 
 	[Fact]
