@@ -61,6 +61,14 @@ public sealed class Player
 	public static readonly string[] Tutorial = { "CloseButton", "key T A F E L Return", "CloseButton", "key W A T E R Return", "CloseButton", "wait 125", "Continue" };
 
 	/// <summary>
+	/// Makes an email account (password "secret", name Mia) on a phone of its own, and plays its tutorial.
+	/// </summary>
+	public static void MakeEmailAccount(string email)
+	{
+		new Player().Play(new[] { "EmailLogin", "type emailAddress " + email, "type password secret", "type displayName Mia", "Play", "wait 2" }.Concat(Tutorial).Append("wait 4").ToArray());
+	}
+
+	/// <summary>
 	/// Logs in anonymously on a first start, plays the new account's tutorial through to MainMenu and
 	/// closes the welcome credits; then starts the game again (it logs in by itself) with the lines
 	/// and returns what that start printed. Later starts log in by themselves (use Play).

@@ -39,7 +39,7 @@ public class SettingsTests
 	public void MergingAnEmailAccountAddsItsCreditsAndAWrongPasswordIsRefused()
 	{
 		string email = "merge" + Guid.NewGuid().ToString("N") + "@example.com";
-		new Player().Play(new[] { "EmailLogin", "type emailAddress " + email, "type password secret", "type displayName Mia", "Play", "wait 2" }.Concat(Player.Tutorial).Append("wait 4").ToArray());
+		Player.MakeEmailAccount(email);
 		string output = new Player().Login("Settings", "MergeAccount", "type emailAddress " + email, "type password wrong", "Merge",
 			"CloseButton", "type password secret", "Merge", "CloseButton", "show BaseElements", "Back", "Back");
 		Assert.Contains("[Popup] Onjuist wachtwoord", output);

@@ -75,7 +75,7 @@ public class TurnTests
 		}
 		// Merging an email account's credits pays for the free words (75)
 		string email = "free" + Guid.NewGuid().ToString("N") + "@example.com";
-		new Player().Play(new[] { "EmailLogin", "type emailAddress " + email, "type password secret", "type displayName Mia", "Play", "wait 2" }.Concat(Player.Tutorial).Append("wait 4").ToArray());
+		Player.MakeEmailAccount(email);
 		new Player().Login("NewGame", "RandomOpponent", "wait 3");
 		string output = Seeded().Login("Settings", "MergeAccount", "type emailAddress " + email, "type password secret", "Merge", "CloseButton", "Back", "Back",
 			"NewGame", "RandomOpponent", "wait 6", "4_BOOSTER", "BeginTurn", "wait 10", "key Return", "wait 3", "show");
