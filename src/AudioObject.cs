@@ -19,6 +19,7 @@ public class AudioObject : MonoBehaviour {
 
 
 	private List<string> queue = new List<string>();
+	private bool queueFadeIn = false;
 
 	public void Initialize() {
 		source = gameObject.AddComponent<AudioSource>();
@@ -35,7 +36,7 @@ public class AudioObject : MonoBehaviour {
 			// Play next sound
 			if(queue.Count > 0) {
 				if(AudioManager.Instance.Sounds.ContainsKey(queue[0]))
-					Play(queue[0], AudioManager.Instance.Sounds[queue[0]], false);
+					Play(queue[0], AudioManager.Instance.Sounds[queue[0]], queueFadeIn);
 				queue.RemoveAt(0);
 			}
 		}
@@ -59,6 +60,7 @@ public class AudioObject : MonoBehaviour {
 	}
 
 	public void Play(string _id, Sound _sound, bool _fadeIn, float pitch = 0) {
+		StopAllCoroutines();
 		id = _id;
 		sound = _sound;
 
@@ -77,13 +79,16 @@ public class AudioObject : MonoBehaviour {
 	public void PlayQueue(string[] _queue, bool _fadeIn) {
 		queue.Clear();
 		queue.AddRange(_queue);
+		queueFadeIn = _fadeIn;
 	}
 
 	public void FadeIn(float start, float end) {
+		StopAllCoroutines();
 		StartCoroutine(Fade(FadeTypes.FADE_IN, start, end));
 	}
 
 	public void FadeOut(float start, float end) {
+		StopAllCoroutines();
 		StartCoroutine(Fade(FadeTypes.FADE_OUT, start, end));
 	}
 
@@ -118,8 +123,10 @@ public class AudioObject : MonoBehaviour {
 	}
 
 	public void Stop(bool _fadeOut) {
-		if(_fadeOut)
+		if(_fadeOut) {
+			StopAllCoroutines();
 			StartCoroutine(Fade(FadeTypes.FADE_OUT));
+		}
 		else {
 			source.Stop();
 			Clear();

@@ -28,14 +28,13 @@ public class CameraSettings
 	
 	public static Vector2 TopLeft(float orthographicSize, float x, float y)
 	{
-		// Only TopLeft refreshes the aspect. BottomRight reuses whatever the last SetResolution
-		// call stored.
 		SetResolution();
 		return new Vector2(-(orthographicSize * resolution) + x, orthographicSize + y);
 	}
 	
 	public static Vector2 BottomRight(float orthographicSize, float x, float y)
 	{
+		SetResolution();
 		return new Vector2(orthographicSize * resolution + x, -orthographicSize + y);
 	}
 	

@@ -41,10 +41,11 @@ public class DeviceData
 			case RuntimePlatform.WindowsPlayer: device = Devices.WINDOWS; break;
 			case RuntimePlatform.OSXPlayer: device = Devices.OSX; break;
 			
-			case RuntimePlatform.IPhonePlayer: break;
+			// Every iOS device maps to IPHONE, as every Android device maps to ANDROID_PHONE below.
+			case RuntimePlatform.IPhonePlayer: device = Devices.IPHONE; break;
 			
-			// Every Android device maps to ANDROID_PHONE. Initialize never selects ANDROID_TABLET,
-			// so Tablet is only true for IPAD.
+			// Every Android device maps to ANDROID_PHONE. Initialize never selects ANDROID_TABLET
+			// or IPAD, so Tablet is never true.
 			case RuntimePlatform.Android: device = Devices.ANDROID_PHONE; break;
 			
 			case RuntimePlatform.OSXWebPlayer: device = Devices.WEBPLAYER; break;

@@ -92,6 +92,8 @@ public class EmailLoginMenu : Menu
 
 	private void Validate()
 	{
+		userValid = false;
+
 		// If Entered
 		if(!string.IsNullOrEmpty(emailAddress.text))
 		{

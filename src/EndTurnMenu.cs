@@ -278,6 +278,7 @@ public class EndTurnMenu : Menu
 		this.interstitialError = false;
 			
 		GameManager.Instance.AdvertSystem.LoadLargeBanner();
+		AdvertSystem.interstitialReceivedAd -= interstitialReceivedAd;
 		AdvertSystem.interstitialReceivedAd += interstitialReceivedAd;
 	}
 	
@@ -868,9 +869,9 @@ public class EndTurnMenu : Menu
 	public override void Back()
 	{
 		Debug.LogError("BackButton:" + showbanner);
-		// Back works only after Continue has set showbanner to false, which happens on the first
-		// Continue that shows the ad.
-		if (HandlingRequest == false && showbanner == false)
+		// Back works once Continue has shown the ad (showbanner false), or when none is shown: the
+		// paid version, or an interstitial that failed.
+		if (HandlingRequest == false && (showbanner == false || Constants.VERSION_TYPE == Constants.VersionType.PAID || this.interstitialError))
 		{
 			SkipReplay();
 			if (!SocialInvite())

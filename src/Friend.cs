@@ -50,8 +50,10 @@ public class Friend {
 	}
 
 	public Friend(string[] columns) {
+		// Only contacts are saved, so a saved friend is one.
+		isContact = true;
 		foreach(string column in columns) {
-			string[] data = column.Split(new char[]{'='});
+			string[] data = column.Split(new char[]{'='}, 2);
 			switch(data[0]) {
 				case "TYPE":
 					userType = (UserProfile.UserTypes)HandleData.StringToInt(0, data[1]);
@@ -61,6 +63,9 @@ public class Friend {
 					break;
 				case "NAME":
 					displayName = data[1];
+					break;
+				case "IMAGE":
+					imageURL = data[1];
 					break;
 			}
 		}

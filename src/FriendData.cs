@@ -41,6 +41,7 @@ public class FriendData {
 				data += "TYPE="+(int)friend.UserType;
 				data += ",ID="+friend.ID;
 				data += ",NAME="+friend.DisplayName;
+				data += ",IMAGE="+friend.ImageURL;
 				}
 
 		return data;

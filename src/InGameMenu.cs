@@ -911,8 +911,8 @@ public class InGameMenu : Menu
 							booster.Timer.Stop();
 							break;
 						case Booster.BoosterType.FREEWORDS:
-							// At most 6 free words are given per round.
-							if (freeWordsGiven < 6)
+							// At most 6 free words are given per round, and none once the pool is empty.
+							if (freeWordsGiven < 6 && possibleFreeWords.Count > 0)
 							{
 								// A free word is placed only when no tile is being dragged and the
 								// bar holds just the two locked letters. Otherwise the check is
@@ -1601,7 +1601,7 @@ public class InGameMenu : Menu
 				after = index + 1;
 			}
 
-			if (before > 0 && after < activeSlots.Count && activeSlots[before].Occupied && activeSlots[after].Free)
+			if (before >= 0 && after < activeSlots.Count && activeSlots[before].Occupied && activeSlots[after].Free)
 			{
 				for (int i = 0; i < slotsVisible; i++)
 				{
@@ -2262,7 +2262,7 @@ public class InGameMenu : Menu
 	public static bool BoosterFreeWords(InGameMenu gameMenu)
 	{
 		// Random.Range with int arguments excludes the upper bound, so any entry can be picked.
-		// The pool must not be empty here.
+		// The booster is not activated while the pool is empty.
 		string randomWord = gameMenu.possibleFreeWords[UnityEngine.Random.Range(0, gameMenu.possibleFreeWords.Count)];
 		Debug.Log("Free word: " + randomWord);
 		gameMenu.StartCoroutine(gameMenu.PlaceFreeWord(randomWord));

@@ -650,7 +650,7 @@ public class SessionSystem : MonoBehaviour {
          ArrayList ownerMessages = null;
          ArrayList rivalMessages = null;
          foreach (KeyValuePair<string, object> dictionary in data) {
-            string content = dictionary.Value.ToString();
+            string content = Convert.ToString(dictionary.Value);
             if(!string.IsNullOrEmpty(content)) {
                switch (dictionary.Key) {
                   case "time":
@@ -673,15 +673,15 @@ public class SessionSystem : MonoBehaviour {
             }
          }
          // Set chat data
-         if (ownerMessages != null) { session.ChatData.SetData(ownerMessages, session.ChatData.IsOwner, load ? 0 : HandleData.StringToInt(0, data.ContainsKey("owner_new_messages") ? data["owner_new_messages"].ToString() : string.Empty)); }
-         if (rivalMessages != null) { session.ChatData.SetData(rivalMessages, !session.ChatData.IsOwner, load ? 0 : HandleData.StringToInt(0, data.ContainsKey("rival_new_messages") ? data["rival_new_messages"].ToString() : string.Empty)); }
+         if (ownerMessages != null) { session.ChatData.SetData(ownerMessages, session.ChatData.IsOwner, load ? 0 : HandleData.StringToInt(0, data.ContainsKey("owner_new_messages") ? Convert.ToString(data["owner_new_messages"]) : string.Empty)); }
+         if (rivalMessages != null) { session.ChatData.SetData(rivalMessages, !session.ChatData.IsOwner, load ? 0 : HandleData.StringToInt(0, data.ContainsKey("rival_new_messages") ? Convert.ToString(data["rival_new_messages"]) : string.Empty)); }
       }
+      // Sort messages
+      session.ChatData.ChatLines.Sort(chatLineComparer);
       // Update chat
       if(!load && MenuManager.Instance.CurrentMenu == MenuManager.Instance.MenuScripts["ChatMenu"]) {
          (MenuManager.Instance.CurrentMenu as ChatMenu).UpdateChat ();
       }
-      // Sort messages
-      session.ChatData.ChatLines.Sort(chatLineComparer);
       // Set sessions to reload (unread messages)
       if (session.ChatData.UnreadMessages > 0) {
          session.ChatData.UnreadMessages = 0;

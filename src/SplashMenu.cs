@@ -56,9 +56,8 @@ public class SplashMenu : Menu
 			// A leftover flag means the last social login never reached Hide, so the options are
 			// shown again.
 			skipLoginOptions = false;
-			// Wipes every PlayerPrefs key, including the cached anonymous alias and user id, not
-			// just the login flag.
-			PlayerPrefs.DeleteAll();
+			// Clears just the login flag; the cached alias, user id and saved data stay.
+			PlayerPrefs.DeleteKey("fbloginattempt");
 			PlayerPrefs.Save();
 		}
 		

@@ -16,7 +16,7 @@ public class TileScoreData {
 	public TileScoreData(WordDictionaryData.Dictionaries _dictionary) {
 		dictionary = _dictionary;
 
-		string[] entries = ((TextAsset)Resources.Load("Data/TileScores/"+dictionary.ToString().Split('_')[0])).text.Split('\n');
+		string[] entries = ((TextAsset)Resources.Load("Data/TileScores/"+dictionary.ToString().Split('_')[0])).text.Split(new char[]{'\n'}, System.StringSplitOptions.RemoveEmptyEntries);
 		foreach(string entry in entries) {
 			string[] entryFragment = entry.Split('=');
 			scoreEntries.Add(HandleData.StringToEnum<TileData.TileNames>(TileData.TileNames._A, "_"+entryFragment[0]), HandleData.StringToInt(1, entryFragment[1]));

@@ -46,7 +46,10 @@ public class LoginTests
 		string wrong = phone.Play("EmailLogin", "type emailAddress " + email, "type password fout", "show", "Play");
 		Assert.Contains("DISPLAY_NAME: [Het wachtwoord is onjuist.]", wrong);
 		Assert.DoesNotContain("== MainMenu", wrong);
-		string right = phone.Play("EmailLogin", "type emailAddress " + email, "type password geheim", "show", "Play");
+		// A checked login that is then edited to an invalid address, or to no password, is not sent.
+		string right = phone.Play("EmailLogin", "type emailAddress " + email, "type password geheim", "type emailAddress anna", "Play",
+			"type emailAddress " + email, "type password", "Play", "type password geheim", "show", "Play");
+		Assert.DoesNotContain("Bezig met inloggen", right.Substring(0, right.LastIndexOf("> Play")));
 		Assert.Contains("DISPLAY_NAME: [Anna]", right);
 		Assert.Contains("TITLE: Welkom terug", right);
 		Assert.Contains("== MainMenu", right);
@@ -86,13 +89,18 @@ public class LoginTests
 	}
 
 	[Fact]
-	public void LogOutShowsTheLoginOptionsAndTheEmailScreenOffersTheAddress()
+	public void LogOutShowsTheLoginOptionsAndTheEmailScreenOffersTheAddressAfterAnUnfinishedFacebookLogin()
 	{
 		string email = NewAddress();
 		Player player = new Player();
 		player.Play(new[] { "EmailLogin", "type emailAddress " + email, "type password geheim", "type displayName Anna", "Play", "wait 2" }.Concat(Player.Tutorial).Append("CloseButton").ToArray());
-		string output = player.Play("Back", "show", "EmailLogin", "show");
+		player.Environment["FACEBOOK_ACCOUNT"] = "";
+		string output = player.Play("Back", "show", "EmailLogin", "show", "Back", "FacebookLogin");
 		Assert.Contains("== SplashMenu", output.Substring(output.IndexOf("> Back")));
+		Assert.Contains("LOGIN_OPTIONS_MOBILE", output);
+		Assert.Contains("EMAIL_ADDRESS: [" + email + "]", output);
+		// The next start shows the login options again and keeps the saved address.
+		output = player.Play("show", "EmailLogin", "show");
 		Assert.Contains("LOGIN_OPTIONS_MOBILE", output);
 		Assert.Contains("EMAIL_ADDRESS: [" + email + "]", output);
 	}
