@@ -333,6 +333,12 @@ public class EndTurnMenu : Menu
 				chatSprite.spriteName = session.ChatData.UnreadMessages > 0 ? "icon_active_chat" : "icon_no_chat";
 				chatLabel.text = session.ChatData.UnreadMessages > 0 ? session.ChatData.UnreadMessages.ToString() : String.Empty;
 			}
+			// Nothing unread: the previous session's count is cleared
+			else
+			{
+				chatSprite.spriteName = "icon_no_chat";
+				chatLabel.text = String.Empty;
+			}
 		}
 	}
 	#endregion
