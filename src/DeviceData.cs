@@ -44,8 +44,8 @@ public class DeviceData
 			// Every iOS device maps to IPHONE, as every Android device maps to ANDROID_PHONE below.
 			case RuntimePlatform.IPhonePlayer: device = Devices.IPHONE; break;
 			
-			// Every Android device maps to ANDROID_PHONE. Initialize never selects ANDROID_TABLET
-			// or IPAD, so Tablet is never true.
+			// Every Android device maps to ANDROID_PHONE. Initialize never selects ANDROID_TABLET,
+			// so Tablet is only true for IPAD.
 			case RuntimePlatform.Android: device = Devices.ANDROID_PHONE; break;
 			
 			case RuntimePlatform.OSXWebPlayer: device = Devices.WEBPLAYER; break;

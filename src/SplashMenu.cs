@@ -57,7 +57,7 @@ public class SplashMenu : Menu
 			// shown again.
 			skipLoginOptions = false;
 			// Clears just the login flag; the cached alias, user id and saved data stay.
-			PlayerPrefs.DeleteKey("fbloginattempt");
+			isLoggingIn = false;
 			PlayerPrefs.Save();
 		}
 		
