@@ -23,7 +23,7 @@ public class BeginTurnMenu : Menu
 
   private UISprite[] opponentBoosters = new UISprite[3];
   private List<Transform> boosterButtons = new List<Transform>();
-  private Transform[] boosterSlotsSelected = new Transform[3];
+  private Transform[] boosterSlotsSelected = new Transform[Constants.MAX_BOOSTERS];
 
   private UIButtonMessage chatButton;
   private UILabel chatLabel;
@@ -326,7 +326,7 @@ public class BeginTurnMenu : Menu
   {
     if (!active)
     {
-      if (this.boostersSelected[index] == null && this.boostersActive < 3)
+      if (this.boostersSelected[index] == null && this.boostersActive < Constants.MAX_BOOSTERS)
       {
         // Boosters already purchased cost nothing, so only unpurchased ones change creditsToSpend.
         // Example: picking costs 10 and 5 gives 15; dropping the 10 gives 5.
@@ -375,7 +375,7 @@ public class BeginTurnMenu : Menu
     {
       // Once three are picked, buttons for unpicked boosters stop responding, while picked ones
       // stay enabled so they can be removed.
-      if (this.boostersSelected[i] == null && this.boostersActive >= 3)
+      if (this.boostersSelected[i] == null && this.boostersActive >= Constants.MAX_BOOSTERS)
       {
         boosterButtons[i].GetComponent<UICheckbox>().enabled = false;
       }
@@ -397,7 +397,7 @@ public class BeginTurnMenu : Menu
       this.boostersSelected[i] = null;
     }
 
-    for (int i = 0; i < 3; i++)
+    for (int i = 0; i < Constants.MAX_BOOSTERS; i++)
     {
       boosterSlotsSelected[i].GetComponent<UICheckbox>().SuppressedEventSet(false);
     }

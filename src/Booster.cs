@@ -44,7 +44,7 @@ public class Booster
 				spriteName = "icon_booster_doubleword";
 				creditsCost = 40;
 				ActivateBooster = InGameMenu.BoosterDouble;
-				startDelay = 10;
+				startDelay = Constants.BOOSTER_DOUBLEWORD_START;
 				break;
 
 			case BoosterType.EXTRATIME:
@@ -61,8 +61,8 @@ public class Booster
 				spriteName = "icon_booster_doubleletter";
 				creditsCost = 40;
 				ActivateBooster = InGameMenu.BoosterKeyboardMult;
-				startDelay = 4;
-				feedbackDelay = 15;
+				startDelay = Constants.BOOSTER_KEYMULT_DELAY;
+				feedbackDelay = Constants.BOOSTER_KEYMULT_FEEDBACKDELAY;
 				break;
 
 			case BoosterType.FREEWORDS:
@@ -71,7 +71,7 @@ public class Booster
 				spriteName = "icon_booster_idea";
 				creditsCost = 75;
 				ActivateBooster = InGameMenu.BoosterFreeWords;
-				startDelay = 5;
+				startDelay = Constants.BOOSTER_FREEWORDS_FIRSTDELAY;
 				break;
 
 			case BoosterType.SLOTMULT:
@@ -80,8 +80,8 @@ public class Booster
 				spriteName = "icon_booster_tripleletter";
 				creditsCost = 30;
 				ActivateBooster = InGameMenu.BoosterSlotMult;
-				startDelay = 10;
-				feedbackDelay = 12;
+				startDelay = Constants.BOOSTER_SLOTMULT_DELAY;
+				feedbackDelay = Constants.BOOSTER_SLOTMULT_FEEDBACKDELAY;
 				break;
 		}
 

@@ -136,7 +136,7 @@ public static class Constants
 	/// Both branches give 50. The value is fixed once at type initialization, so later changes to
 	/// VERSION_TYPE do not alter it.
 	/// </summary>
-	public static int WELCOME_BONUS = (VERSION_TYPE == VersionType.PAID) ? 50 : 50;
+	public static int WELCOME_BONUS = (VERSION_TYPE == VersionType.PAID) ? PAID_WELCOME_BONUS : FREE_WELCOME_BONUS;
 	public const string CREDITS_DISCOUNT = "+30%";
 	public const int FREE_WELCOME_BONUS = 50;
 	public const int PAID_WELCOME_BONUS = 50;

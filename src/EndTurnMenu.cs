@@ -55,7 +55,7 @@ public class EndTurnMenu : Menu
 	/// <summary>
 	/// Interval between replayed words, in seconds.
 	/// </summary>
-	private Timer wordTimer = new Timer(0.4f, false);
+	private Timer wordTimer = new Timer(Constants.TIME_PER_WORD, false);
 	
 	private Transform meterNeedle;
 	private UIFilledSprite meterCoverage;
@@ -482,11 +482,11 @@ public class EndTurnMenu : Menu
 		
 		// Five bonus coins for a win plus 4% of the local player's score, rounded. For example, a
 		// win with 300 points gives 5 + 12 = 17. 600 points would give 29 and is capped to 25.
-		creditsEarned = ( session.Result == Session.Results.WON ? 5 : 0 ) + Mathf.RoundToInt( ( session.IsOwner ? ownerScore : rivalScore ) * 0.04f );
+		creditsEarned = ( session.Result == Session.Results.WON ? Constants.CREDITS_PER_WIN : 0 ) + Mathf.RoundToInt( ( session.IsOwner ? ownerScore : rivalScore ) * Constants.CREDITS_PER_SCORED_POINT );
 		
-		if ( creditsEarned > 25 )
+		if ( creditsEarned > Constants.MAX_CREDITS_BONUS )
 		{
-			creditsEarned = 25;
+			creditsEarned = Constants.MAX_CREDITS_BONUS;
 		}
 		
 		// Totals are reset because this pass only calculates. The visible replay adds the same

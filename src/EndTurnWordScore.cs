@@ -97,7 +97,7 @@ public class EndTurnWordScore : MonoBehaviour
             }
 
             if (playSound)
-                AudioManager.Instance.Play("POINTS_COUNT_SINGLE", false, (whoPlayed == 0 || whoPlayed == 2) ? 0 : 1.25f);
+                AudioManager.Instance.Play("POINTS_COUNT_SINGLE", false, (whoPlayed == 0 || whoPlayed == 2) ? 0 : Constants.END_TURN_POINT_PITCH);
         }
     }
 
@@ -118,7 +118,7 @@ public class EndTurnWordScore : MonoBehaviour
             line = _line.gameObject.AddComponent<LineAnimation>();
             // The line length is the printed word width in world units plus 20. For example, a
             // width of 100 at scale 0.5 gives 70.
-            line.Initialize(((_word.font.CalculatePrintedSize(_word.text, false, UIFont.SymbolStyle.None).x * _word.transform.localScale.x) + 20), _line, 0.4f);
+            line.Initialize(((_word.font.CalculatePrintedSize(_word.text, false, UIFont.SymbolStyle.None).x * _word.transform.localScale.x) + 20), _line, Constants.END_TURN_LINE_DELAY);
         }
     }
 

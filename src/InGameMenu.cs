@@ -25,7 +25,7 @@ public class InGameMenu : Menu
 
 	private List<GameTile> lockedTiles = new List<GameTile>();
 
-	private int slotsVisible = 14;
+	private int slotsVisible = Constants.MIN_SLOTS_VISIBLE;
 
 	private GhostTile ghostTile;
 
@@ -75,9 +75,9 @@ public class InGameMenu : Menu
 
 	private bool gameEndsSoon;
 
-	private UISprite[] playerBoosterIndicators = new UISprite[3];
+	private UISprite[] playerBoosterIndicators = new UISprite[Constants.MAX_BOOSTERS];
 
-	private UISprite[] opponentBoosterIndicators = new UISprite[3];
+	private UISprite[] opponentBoosterIndicators = new UISprite[Constants.MAX_BOOSTERS];
 
 	private int slotMultSlotIndex = -1;
 
@@ -210,7 +210,7 @@ public class InGameMenu : Menu
 
 			meterFlashTimer.Initialize(false);
 
-			extraTimeBoosterText = "+" + 20;
+			extraTimeBoosterText = "+" + Constants.BOOSTER_EXTRATIME;
 			tutorialLabel.cachedTransform.localScale *= gameObjectScalar;
 
 			wordReplay.Initialize(this, playerScoreLabel.cachedTransform.position);
@@ -295,7 +295,7 @@ public class InGameMenu : Menu
 
 	private void AddWordLabels(GameObject prefab, Transform parent, List<InGameWord> wordList)
 	{
-		while (wordList.Count < 3)
+		while (wordList.Count < Constants.NUM_WORDS_VISIBLE)
 		{
 			wordList.Add(((GameObject) Instantiate(prefab)).GetComponent<InGameWord>());
 			wordList[wordList.Count - 1].Initialize(parent);
@@ -356,7 +356,7 @@ public class InGameMenu : Menu
 		float hr = keyHeightPx / screenHeightPx;
 		// sp is the gap between keys. Row 0 is fitted into 94% of the width, starting at a 3%
 		// margin.
-		float sp = 0.94f / ((float)TileData.KeysPerRow[0] - 1f) - wr;
+		float sp = GUIConstants.GameScreenKeyboardWidth / ((float)TileData.KeysPerRow[0] - 1f) - wr;
 			
 		for (int j = 0; j < 3; j++)
 		{
@@ -432,7 +432,7 @@ public class InGameMenu : Menu
 	/// </summary>
 	private void InitSlots()
 	{
-		for (int j = 0; j < 14; j++)
+		for (int j = 0; j < Constants.MAX_SLOTS_VISIBLE; j++)
 		{
 			inactiveSlots.Add(InitSlotTile(GetSlotPosition(j)));
 		}
@@ -751,7 +751,7 @@ public class InGameMenu : Menu
 				// The last 9.5 seconds trigger the warning sound and the flashing. If EXTRATIME is
 				// available but not yet active, this is suppressed, because the extra-time effect
 				// drives the flashing instead.
-				if (GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Duration - GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Elapsed < 9.5f)
+				if (GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Duration - GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Elapsed < Constants.TIMER_FLASH_SLOW_START)
 				{
 					if (!BoosterData.BoostersAvailableInGame.ContainsKey(Booster.BoosterType.EXTRATIME) || (BoosterData.BoostersAvailableInGame.ContainsKey(Booster.BoosterType.EXTRATIME) && BoosterData.BoostersAvailableInGame[Booster.BoosterType.EXTRATIME].Active))
 					{
@@ -816,7 +816,7 @@ public class InGameMenu : Menu
 	private void AddLastPlayedWord(List<InGameWord> wordList, string word, int score)
 	{
 		wordList.Insert(0, wordList[wordList.Count - 1]);
-		wordList.RemoveAt(3);
+		wordList.RemoveAt(Constants.NUM_WORDS_VISIBLE);
 		wordList[0].UpdateLabel(word, score);
 		float offset = 0f;
 		for (int i = wordList.Count - 1; i >= 0; i--)
@@ -824,7 +824,7 @@ public class InGameMenu : Menu
 			// Older words are drawn smaller: scales 1, 0.925 and 0.85 times gameObjectScalar. They
 			// are stacked downward from index 2, so each y offset depends on the heights of the
 			// labels already placed.
-			wordList[i].CachedTransform.localScale = Vector3.one * gameObjectScalar * (1f - 0.075f * (float)i);
+			wordList[i].CachedTransform.localScale = Vector3.one * gameObjectScalar * (Constants.MAX_WORD_SCALE - Constants.WORD_SCALE_DIFF * i);
 			wordList[i].CachedTransform.localPosition = new Vector3(0f, offset, 0f);
 
 			offset -= wordList[i].CachedTransform.localScale.y * wordList[i].WordLabel.cachedTransform.localScale.y;
@@ -871,11 +871,11 @@ public class InGameMenu : Menu
 								keyMultKeyboardTile = null;
 								// Letter bonus: 20 seconds on, then 4 seconds off before it may
 								// pick another key.
-								UpdateBooster(booster, false, 4f);
+								UpdateBooster(booster, false, Constants.BOOSTER_KEYMULT_DELAY);
 							}
 							else
 							{
-								UpdateBooster(booster, true, 20f);
+								UpdateBooster(booster, true, Constants.BOOSTER_KEYMULT_DURATION);
 							}
 							break;
 						case Booster.BoosterType.SLOTMULT:
@@ -890,11 +890,11 @@ public class InGameMenu : Menu
 								slotMultSlotIndex = -1;
 								// Slot bonus: 17 seconds on, 10 seconds off. The tilt applied to
 								// the slot and its tile is undone before the index is cleared.
-								UpdateBooster(booster, false, 10f);
+								UpdateBooster(booster, false, Constants.BOOSTER_SLOTMULT_DELAY);
 							}
 							else
 							{
-								UpdateBooster(booster, true, 17f);
+								UpdateBooster(booster, true, Constants.BOOSTER_SLOTMULT_DURATION);
 							}
 							break;
 						case Booster.BoosterType.DOUBLE:
@@ -912,7 +912,7 @@ public class InGameMenu : Menu
 							break;
 						case Booster.BoosterType.FREEWORDS:
 							// At most 6 free words are given per round, and none once the pool is empty.
-							if (freeWordsGiven < 6 && possibleFreeWords.Count > 0)
+							if (freeWordsGiven < Constants.BOOSTER_FREEWORDS_MAX && possibleFreeWords.Count > 0)
 							{
 								// A free word is placed only when no tile is being dragged and the
 								// bar holds just the two locked letters. Otherwise the check is
@@ -920,7 +920,7 @@ public class InGameMenu : Menu
 								if (currentTile == null && GetNumberOfOccupiedSlots() == 2)
 								{
 									ClearSlots();
-									UpdateBooster(booster, true, 20f);
+									UpdateBooster(booster, true, Constants.BOOSTER_FREEWORDS_DELAY);
 									booster.Timer.Stop();
 									freeWordsGiven++;
 									if (BoosterData.BoostersAvailableInGame.ContainsKey(Booster.BoosterType.DOUBLE) && BoosterData.BoostersAvailableInGame[Booster.BoosterType.DOUBLE].Active)
@@ -934,7 +934,7 @@ public class InGameMenu : Menu
 								}
 								else
 								{
-									booster.Timer.CurrentTime = booster.Timer.Limit - 6;
+									booster.Timer.CurrentTime = booster.Timer.Limit - Constants.BOOSTER_FREEWORDS_MINDELAY;
 									booster.Timer.Start();
 								}
 							}
@@ -944,7 +944,7 @@ public class InGameMenu : Menu
 				else if (booster.Active && booster.FeedbackTimer != null && booster.FeedbackTimer.Complete(true))
 				{
 					// Blinks the icon: 0.5 seconds lit, 0.1 seconds unlit.
-					booster.FeedbackTimer.Limit = booster.IconActive ? 0.1f : 0.5f;
+					booster.FeedbackTimer.Limit = booster.IconActive ? Constants.BOOSTER_FLASH_DURATION : Constants.BOOSTER_FLASH_DELAY;
 					UpdateBoosterIndicator(!booster.IconActive, true, BoosterData.Boosters.IndexOf(booster));
 					switch (booster.Type)
 					{
@@ -1030,12 +1030,12 @@ public class InGameMenu : Menu
 	/// </summary>
 	private void UpdateSlots(bool animate)
 	{
-		while (slotsVisible > 14 && activeSlots[0].Free)
+		while (slotsVisible > Constants.MIN_SLOTS_VISIBLE && activeSlots[0].Free)
 		{
 			RemoveSlot(0);
 			slotsVisible--;
 		}
-		while (slotsVisible > 14 && activeSlots[activeSlots.Count - 1].Free)
+		while (slotsVisible > Constants.MIN_SLOTS_VISIBLE && activeSlots[activeSlots.Count - 1].Free)
 		{
 			RemoveSlot(activeSlots.Count - 1);
 			slotsVisible--;
@@ -1153,7 +1153,7 @@ public class InGameMenu : Menu
 			if (allowInput && GameManager.Instance.InputSystem.TouchingScreen())	//Touching the screen
 			{
 				currentTile.CachedTransform.position = UnityPositionToNGUIPosition(Input.mousePosition);
-				currentTile.CachedTransform.localScale = Vector2.Lerp(currentTile.CachedTransform.localScale, new Vector2(1.3f, 1.3f), Time.deltaTime * 15f);
+				currentTile.CachedTransform.localScale = Vector2.Lerp(currentTile.CachedTransform.localScale, new Vector2(1.3f, 1.3f), Time.deltaTime * Constants.TILE_LERP_SPEED);
 
 				SlotTile nearestSlot = GetNearestSlot(currentTile.CachedTransform.localPosition);
 
@@ -1162,7 +1162,7 @@ public class InGameMenu : Menu
 				// tile positions.
 				if (slotsRect.Contains(Input.mousePosition))		//Within slot drag boundaries
 				{
-					if (GetNumberOfOccupiedSlots() < 14)
+					if (GetNumberOfOccupiedSlots() < Constants.MAX_SLOTS_VISIBLE)
 					{
 						if (!ghostTile.gameObject.activeSelf)
 						{
@@ -1281,7 +1281,7 @@ public class InGameMenu : Menu
 					}
 					else
 					{
-						if (GetNumberOfOccupiedSlots() < 14)
+						if (GetNumberOfOccupiedSlots() < Constants.MAX_SLOTS_VISIBLE)
 						{
 							if (TryAssign(finalSlot, true))
 							{
@@ -1295,7 +1295,7 @@ public class InGameMenu : Menu
 						}
 					}
 				}
-				else if (GetNumberOfOccupiedSlots() < 14)
+				else if (GetNumberOfOccupiedSlots() < Constants.MAX_SLOTS_VISIBLE)
 				{
 					finalSlot = GetNearestSlot(currentTile.CachedTransform.localPosition);
 					if (TryAssign(finalSlot, false))
@@ -1362,7 +1362,7 @@ public class InGameMenu : Menu
 			}
 			else if (nearestSlot.Occupied)
 			{
-				if (slotsVisible < 14)
+				if (slotsVisible < Constants.MAX_SLOTS_VISIBLE)
 				{
 					int index = insertLeft ? nearestSlot.Index : nearestSlot.Index + 1;
 					InsertSlot(index, !ghostTile.gameObject.activeSelf);
@@ -1379,7 +1379,7 @@ public class InGameMenu : Menu
 				// right. Finally replace the target tile if it is not locked.
 				if (insertLeft && nearestSlot.Index > 0)
 				{
-					if (nearestSlot.Index > 1 || slotsVisible == 14)
+					if (nearestSlot.Index > 1 || slotsVisible == Constants.MAX_SLOTS_VISIBLE)
 					{
 						if (activeSlots[nearestSlot.Index - 1].Free)
 						{
@@ -1393,7 +1393,7 @@ public class InGameMenu : Menu
 				}
 				if (!insertLeft && nearestSlot.Index < activeSlots.Count - 1)
 				{
-					if (nearestSlot.Index < activeSlots.Count - 2 || slotsVisible == 14)
+					if (nearestSlot.Index < activeSlots.Count - 2 || slotsVisible == Constants.MAX_SLOTS_VISIBLE)
 					{
 						if (activeSlots[nearestSlot.Index + 1].Free)
 						{
@@ -1545,7 +1545,7 @@ public class InGameMenu : Menu
 
 					int j = currentTile.SlotAssigned.Index;
 					currentTile.SlotAssigned = null;
-					if (slotsVisible > 14)
+					if (slotsVisible > Constants.MIN_SLOTS_VISIBLE)
 					{
 						RemoveSlot(j);
 						slotsVisible--;
@@ -1688,7 +1688,7 @@ public class InGameMenu : Menu
 	private Vector3 GetSlotPosition(int index)
 	{
 		float j = 0.07192308f;
-		return new Vector3(-(screenWidthPx / 2f) + (0.0325f + j * (index + (14 - slotsVisible) / 2f)) * screenWidthPx, 0.142f * screenHeightPx, 0f);
+		return new Vector3(-(screenWidthPx / 2f) + (0.0325f + j * (index + (Constants.MAX_SLOTS_VISIBLE - slotsVisible) / 2f)) * screenWidthPx, 0.142f * screenHeightPx, 0f);
 	}
 
 	/// <summary>
@@ -1779,7 +1779,7 @@ public class InGameMenu : Menu
 		if (gameTile.IsLocked && gameTile.PreviousSlotIndex != -1)
 		{
 			SlotTile slot;
-			if (slotsVisible < 14)
+			if (slotsVisible < Constants.MAX_SLOTS_VISIBLE)
 			{
 				slot = InsertSlot(gameTile.PreviousSlotIndex, !ghostTile.gameObject.activeSelf);
 				slotsVisible++;
@@ -1866,15 +1866,15 @@ public class InGameMenu : Menu
 		{
 			if (index == -1)
 			{
-				slotTile.CachedTransform.localPosition = GetSlotPosition(index - 1) + new Vector3(-40f, 0f, 0f);
+				slotTile.CachedTransform.localPosition = GetSlotPosition(index - 1) + new Vector3(-GUIConstants.NewSlotHorizontalOffset, 0f, 0f);
 			}
 			else if (index == slotsVisible)
 			{
-				slotTile.CachedTransform.localPosition = GetSlotPosition(index) + new Vector3(40f, 0f, 0f);
+				slotTile.CachedTransform.localPosition = GetSlotPosition(index) + new Vector3(GUIConstants.NewSlotHorizontalOffset, 0f, 0f);
 			}
 			else
 			{
-				slotTile.CachedTransform.localPosition = (GetSlotPosition(index - 1) + GetSlotPosition(index)) * 0.5f + new Vector3(0f,  -50f, 0f);
+				slotTile.CachedTransform.localPosition = (GetSlotPosition(index - 1) + GetSlotPosition(index)) * 0.5f + new Vector3(0f,  -GUIConstants.NewSlotVerticalOffset, 0f);
 			}
 		}
 		else
@@ -2011,7 +2011,7 @@ public class InGameMenu : Menu
 			currentTile = InitGameTile(keyboardTiles[index].MyTile, false, -1, keyboardTiles[index].CachedTransform.localPosition);
 			currentKeyboardTile = keyboardTiles[index];
 			HandleKeyboard(false);
-			yield return new WaitForSeconds(0.3f);
+			yield return new WaitForSeconds(Constants.BOOSTER_FREEWORDS_LETTERDELAY);
 			currentLetter++;
 		}
 		if (BoosterData.BoostersAvailableInGame.ContainsKey(Booster.BoosterType.FREEWORDS))
@@ -2057,21 +2057,21 @@ public class InGameMenu : Menu
 				timerFlash.gameObject.SetActive(false);
 				if (extraTime)
 				{
-					meterFlashTimer.Limit = 0.25f;
+					meterFlashTimer.Limit = Constants.BOOSTER_EXTRATIME_FLASH_DELAY;
 				}
-				else if (GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Duration - GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Elapsed < 3f)
+				else if (GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Duration - GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Elapsed < Constants.TIMER_FLASH_FAST_START)
 				{
-					meterFlashTimer.Limit = 0.5f;
+					meterFlashTimer.Limit = Constants.TIMER_FLASH_FAST_DELAY;
 				}
-				else if (GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Duration - GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Elapsed < 9.5f)
+				else if (GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Duration - GameManager.Instance.SessionSystem.CurrentSession.SessionData.Round.Elapsed < Constants.TIMER_FLASH_SLOW_START)
 				{
-					meterFlashTimer.Limit = 1f;
+					meterFlashTimer.Limit = Constants.TIMER_FLASH_SLOW_DELAY;
 				}
 			}
 			else
 			{
 				timerFlash.gameObject.SetActive(true);
-				meterFlashTimer.Limit = extraTime ? 0.075f : 0.1f;
+				meterFlashTimer.Limit = extraTime ? Constants.BOOSTER_EXTRATIME_FLASH_DURATION : Constants.TIMER_FLASH_DURATION;
 			}
 		}
 	}
@@ -2109,8 +2109,8 @@ public class InGameMenu : Menu
 			{
 				if (nextWordDouble)
 				{
-					PlayWord(this, 2f);
-					UpdateBooster(BoosterData.BoostersAvailableInGame[Booster.BoosterType.DOUBLE], false, 23f);
+					PlayWord(this, Constants.BOOSTER_DOUBLEWORD_MULT);
+					UpdateBooster(BoosterData.BoostersAvailableInGame[Booster.BoosterType.DOUBLE], false, Constants.BOOSTER_DOUBLEWORD_DELAY);
 					doubleWordFrame.gameObject.SetActive(false);
 					doubleWordTab.gameObject.SetActive(false);
 					nextWordDouble = false;
@@ -2122,9 +2122,9 @@ public class InGameMenu : Menu
 				if (BoosterData.BoostersAvailableInGame.ContainsKey(Booster.BoosterType.FREEWORDS))
 				{
 					Timer indicatorTimer = BoosterData.BoostersAvailableInGame[Booster.BoosterType.FREEWORDS].Timer;
-					if (indicatorTimer.Limit - indicatorTimer.CurrentTime < 6f)
+					if (indicatorTimer.Limit - indicatorTimer.CurrentTime < Constants.BOOSTER_FREEWORDS_MINDELAY)
 					{
-						indicatorTimer.CurrentTime = indicatorTimer.Limit - 6;
+						indicatorTimer.CurrentTime = indicatorTimer.Limit - Constants.BOOSTER_FREEWORDS_MINDELAY;
 					}
 					indicatorTimer.Start();
 				}
@@ -2181,7 +2181,7 @@ public class InGameMenu : Menu
 
 					int slotAssignedIndex = gameTile.SlotAssigned.Index;
 					gameTile.SlotAssigned = null;
-					if (slotsVisible > 14)
+					if (slotsVisible > Constants.MIN_SLOTS_VISIBLE)
 					{
 						RemoveSlot(slotAssignedIndex);
 						slotsVisible--;

@@ -99,7 +99,7 @@ public class GameTile : MonoBehaviour
 		{
 			isSlotMult = value;
 			// Shown score multiplies both boosts: score 3 with key and slot mult shows 3*2*3 = 18.
-			myScoreLabel.text = (myTile.Score * (isKeyMult ? 2 : 1) * (isSlotMult ? 3 : 1)).ToString();
+			myScoreLabel.text = (myTile.Score * (isKeyMult ? Constants.BOOSTER_KEYMULT : 1) * (isSlotMult ? Constants.BOOSTER_SLOTMULT : 1)).ToString();
 		}
 	}
 
@@ -125,7 +125,7 @@ public class GameTile : MonoBehaviour
 				myKeyMultLabel.gameObject.SetActive(false);
 			}
 
-			myScoreLabel.text = (myTile.Score * (isKeyMult ? 2 : 1) * (isSlotMult ? 3 : 1)).ToString();
+			myScoreLabel.text = (myTile.Score * (isKeyMult ? Constants.BOOSTER_KEYMULT : 1) * (isSlotMult ? Constants.BOOSTER_SLOTMULT : 1)).ToString();
 		}
 	}
 
@@ -286,7 +286,7 @@ public class GameTile : MonoBehaviour
 
 			// A tap is under 0.4 s and less than 100 units of movement; anything else counts as a
 			// drag.
-			if (Time.time - touchStart < 0.4f && Vector2.Distance(cachedTransform.localPosition, touchStartPosition) < 100f)
+			if (Time.time - touchStart < 0.4f && Vector2.Distance(cachedTransform.localPosition, touchStartPosition) < Constants.DISTANCE_FROM_TILE_TO_DISCARD)
 			{
 				clicked = true;
 			}
@@ -390,7 +390,7 @@ public class KeyboardTile : MonoBehaviour
 				myKeyMultSprite.gameObject.SetActive(true);
 				myKeyMultCircleSprite.gameObject.SetActive(true);
 				myKeyMultLabel.gameObject.SetActive(true);
-				myScoreLabel.text = (myTile.Score * 2).ToString();
+				myScoreLabel.text = (myTile.Score * Constants.BOOSTER_KEYMULT).ToString();
 			}
 			else
 			{
@@ -434,7 +434,7 @@ public class KeyboardTile : MonoBehaviour
 	private void Update()
 	{
 		// Holding 0.4 s or longer turns the touch into a pick-up; releasing clears it.
-		if (touched && Time.time - touchStart >= 0.4f)
+		if (touched && Time.time - touchStart >= Constants.CLICKTIME_FOR_KEYBOARD_TILES)
 		{
 			pickedUp = true;
 		}
@@ -458,7 +458,7 @@ public class KeyboardTile : MonoBehaviour
 			touched = false;
 			pickedUp = false;
 
-			if (Time.time - touchStart < 0.4f)
+			if (Time.time - touchStart < Constants.CLICKTIME_FOR_KEYBOARD_TILES)
 			{
 				clicked = true;
 			}

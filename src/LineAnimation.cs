@@ -31,7 +31,7 @@ public class LineAnimation : MonoBehaviour
 				AudioManager.Instance.Play("CROSS_OUT_WORD");
 				playedSound = true;
 			}
-			line.localScale = Vector3.Lerp(line.localScale, targetScale, ((Time.time - startTime) - delay) * 2.5f);
+			line.localScale = Vector3.Lerp(line.localScale, targetScale, ((Time.time - startTime) - delay) * Constants.LINE_LERP_SPEED);
 		}
 	}
 	

@@ -38,7 +38,7 @@ public class MainMenu : Menu
     private int yourTurnSessions = 0;
     private int theirTurnSessions = 0;
     private List<MainMenuSession> sessions = new List<MainMenuSession>();
-    private Timer refreshTimer = new Timer(0.0f, true);
+    private Timer refreshTimer = new Timer(Constants.REFRESH_TIME, true);
     private UICheckbox yourTurnManageCheckbox = null;
     private UICheckbox theirTurnManageCheckbox = null;
     private GameObject removeAds = null;
@@ -650,12 +650,12 @@ public class MainMenu : Menu
 
     public void LikeTwitter()
     {
-        PlatformUtility.OpenURL("http://twitter.com/ExampleWordGame");
+        PlatformUtility.OpenURL(Constants.TWITTER_PAGE_URL);
     }
 
     public void LikeFacebook()
     {
-        PlatformUtility.OpenURL("fb://profile/000000000000000");
+        PlatformUtility.OpenURL(Constants.FACEBOOK_PAGE_URL);
     }
 
     public override void Back()

@@ -43,7 +43,7 @@ public class MainMenuSession : MonoBehaviour
 		scoreLabel.text = session.IsOwner ? session.OwnerWon + " - " + session.RivalWon : session.RivalWon + " - " + session.OwnerWon;
 		// A game left for a week counts as ended (Session sets it resigned), so it says expired
 		statusLabel.text = Localization.instance.Get(!session.Resigned ? (session.MyTurn ? "MENU_MAIN_YOUR_TURN" : "MENU_MAIN_THEIR_TURN")
-			: session.SecondsSinceLastUpdate >= 604800.0 ? "MENU_MAIN_EXPIRED" : "MENU_MAIN_RESIGNED");
+			: session.SecondsSinceLastUpdate >= Constants.SESSION_LIMIT_IN_SECONDS ? "MENU_MAIN_EXPIRED" : "MENU_MAIN_RESIGNED");
 
 		SetManagable(false);
 	}

@@ -10,7 +10,7 @@ public class Round
 	
 	private float startTime;
 	
-	private int duration = 120;
+	private int duration = Constants.ROUND_TIME;
 	public int Duration{get{return duration;} set{duration = value;}}
 	
 	private float elapsed;
@@ -71,6 +71,6 @@ public class Round
 		complete = false;
 		// Restores the free round length and leaves started and elapsed untouched. Start applies
 		// the premium length again.
-		duration = 120;
+		duration = Constants.ROUND_TIME;
 	}
 }

@@ -181,7 +181,7 @@ public class Session
 	        }
 
 			// If the opp hasn't played in a week, skip this
-			if( secondsSinceLastUpdate >= 604800.0 )
+			if( secondsSinceLastUpdate >= Constants.SESSION_LIMIT_IN_SECONDS )
 			{
 				turn = -1;
 			}
@@ -319,8 +319,8 @@ public class Session
 		// The tutorial round is fixed at 90 seconds on both sides so the scripted replay lines up.
 		if( tutorialSession != null )
 		{
-			sessionData.Round.Duration = 90;
-			opponent.SessionData.Round.Duration = 90;
+			sessionData.Round.Duration = Constants.TUTORIAL_ROUND_TIME;
+			opponent.SessionData.Round.Duration = Constants.TUTORIAL_ROUND_TIME;
 		}
 	}
 	
@@ -465,7 +465,7 @@ public class Session
 				Profile.Highscore = sessionData.Score;
 			}
 			
-			((EndTurnMenu)MenuManager.Instance.MenuScripts["EndTurnMenu"]).CreditsEarned = (result == Results.WON ? 5 : 0) + Mathf.RoundToInt(sessionData.Score * 0.04f);
+			((EndTurnMenu)MenuManager.Instance.MenuScripts["EndTurnMenu"]).CreditsEarned = (result == Results.WON ? Constants.CREDITS_PER_WIN : 0) + Mathf.RoundToInt(sessionData.Score * Constants.CREDITS_PER_SCORED_POINT);
 			
 			// End reads the results before they are saved, and the reset comes after the save so
 			// the saved data is still filled in.

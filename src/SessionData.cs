@@ -67,9 +67,9 @@ public class SessionData
 		session.LastCombinations.Insert(0, combination);
 		
 		// Only keep track of the last 3 combos
-		if( session.LastCombinations.Count > 3 )
+		if( session.LastCombinations.Count > Constants.NUM_SAVED_COMBINATIONS )
 		{
-			session.LastCombinations.RemoveAt(3);
+			session.LastCombinations.RemoveAt(Constants.NUM_SAVED_COMBINATIONS);
 		}
 		
 		yield return obj.StartCoroutine(GetPossibleWords(obj));
@@ -179,9 +179,9 @@ public class SessionData
 		currentLetterCount++;
 		
 		// The count is capped at 14 letters.
-		if( currentLetterCount > 14)
+		if( currentLetterCount > Constants.MAX_SLOTS_VISIBLE)
 		{
-			currentLetterCount = 14;
+			currentLetterCount = Constants.MAX_SLOTS_VISIBLE;
 		}
 		
 		// Don't track these in an equalizing round

@@ -355,8 +355,8 @@ public class SessionSystem : MonoBehaviour {
          yield return new WaitForSeconds(MenuManager.Instance.PopupTimeLeft());
          // Check if the initial wait time needs to be added
          float elapsed = Time.time - initTime;
-         if (elapsed < 1.5f) {
-            yield return new WaitForSeconds(1.5f - elapsed);
+         if (elapsed < Constants.LOAD_SESSIONS_MINIMUM_DURATION) {
+            yield return new WaitForSeconds(Constants.LOAD_SESSIONS_MINIMUM_DURATION - elapsed);
          }
          // Check if error
          if (www.error == null) {

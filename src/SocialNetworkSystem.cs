@@ -351,7 +351,7 @@ public class SocialNetworkSystem : MonoBehaviour
     {
         // An empty URL marks a user with the default silhouette; otherwise the Graph picture URL
         // is built from the ID, e.g. id 42 gives ".../42/picture/".
-        string url = isSilhouette ? string.Empty : "https://graph.facebook.com/[UID]/picture/".Replace("[UID]", id);
+        string url = isSilhouette ? string.Empty : Constants.FACEBOOK_IMG_URL.Replace("[UID]", id);
         if (socialNetworkEvent != null)
         {
             switch (socialNetworkEvent.SocialNetworkEventType)
@@ -412,7 +412,7 @@ public class SocialNetworkSystem : MonoBehaviour
 
     public void HandleFriend(List<Friend> installed, string id, string name, bool isInstalled, bool isSilhouette = false)
     {
-        string url = isSilhouette ? string.Empty : "https://graph.facebook.com/[UID]/picture/".Replace("[UID]", id);
+        string url = isSilhouette ? string.Empty : Constants.FACEBOOK_IMG_URL.Replace("[UID]", id);
         if (isInstalled)
         {
             // Friends who have installed the app go into the caller's list, which is kept apart

@@ -28,7 +28,7 @@ public class SwipeTransition : TransitionObject
 			{
 				// The factor is elapsed time times 4, reaching the target within about 0.25
 				// seconds.
-				cachedTransform.localPosition = Vector3.Lerp(cachedTransform.localPosition, targetPosition, (Time.time - startTime) * 4f);
+				cachedTransform.localPosition = Vector3.Lerp(cachedTransform.localPosition, targetPosition, (Time.time - startTime) * Constants.SWIPE_TRANSITION_LERP_SPEED);
 
 				yield return new WaitForSeconds(Time.deltaTime);
 			}

@@ -164,9 +164,9 @@ public class UserProfile {
 		get {
 			switch(userType) {
 			case UserTypes.Email:
-				return Constants.WELCOME_BONUS+50;
+				return Constants.WELCOME_BONUS+Constants.EMAIL_LOGIN_BONUS;
 			case UserTypes.Facebook:
-				return Constants.WELCOME_BONUS+150;
+				return Constants.WELCOME_BONUS+Constants.FACEBOOK_LOGIN_BONUS;
 			default:
 				return Constants.WELCOME_BONUS;
 			}

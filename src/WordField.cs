@@ -42,12 +42,12 @@ public class WordField
 					// Double letter applies only to unlocked tiles with the booster's letter.
 					// Triple letter stacks on top, so a 2-point tile can reach 2*2*3 = 12.
 					if (gameMenu.KeyMultKeyboardTile.MyTile.Letter == slotTile.GameTileAssigned.MyTile.Letter && !slotTile.GameTileAssigned.IsLocked)
-						multiplied = multiplied * 2;
+						multiplied = multiplied * Constants.BOOSTER_KEYMULT;
 				}
 
 				// Handle Triple Letter Booster
 				if (gameMenu.SlotMultSlotIndex == slotTile.Index)
-					multiplied = multiplied * 3;
+					multiplied = multiplied * Constants.BOOSTER_SLOTMULT;
 
 				score += multiplied;
 				entry+=slotTile.GameTileAssigned.MyTile.Letter;

@@ -10,8 +10,8 @@ public class WordReplay : MonoBehaviour
 	private UILabel scoreLabel;
 
 	// Variables
-	private Transform[] letterObjects = new Transform[14];
-	private UILabel[] letterLabels = new UILabel[14];
+	private Transform[] letterObjects = new Transform[Constants.MAX_SLOTS_VISIBLE];
+	private UILabel[] letterLabels = new UILabel[Constants.MAX_SLOTS_VISIBLE];
 	private Vector3 letterObjectScale = Vector3.zero;
 	private Vector3 targetLetterObjectScale = Vector3.zero;
 	private float scoreScale = 0.0f;
@@ -49,17 +49,17 @@ public class WordReplay : MonoBehaviour
 
 		// Fourteen replay tiles are pooled up front, so a replayed word longer than 14 letters
 		// would index past the arrays in StartReplay.
-		for (int i = 0; i < 14; i++)
+		for (int i = 0; i < Constants.MAX_SLOTS_VISIBLE; i++)
 		{
 			// Assign Letter Object
 			letterObjects[i] = (Instantiate(letterObjectPrefab) as GameObject).transform;
-			letterObjectScale = Vector3.one * 0.7f * inGameMenu.GameObjectScalar;
+			letterObjectScale = Vector3.one * Constants.WORD_REPLAY_LETTER_SCALE * inGameMenu.GameObjectScalar;
 			letterObjects[i].name = FormatString.FormatObjectID(i) + "_" + letterObjects[i].name;
 			letterObjects[i].parent = cachedTransform;
 			letterObjects[i].localScale = letterObjectScale;
 			// Tiles sit 70 units apart (scaled), which the score label placement in StartReplay
 			// relies on.
-			letterObjects[i].localPosition = new Vector3(i * 70.0f * inGameMenu.GameObjectScalar, 0.0f, -5.0f);
+			letterObjects[i].localPosition = new Vector3(i * Constants.WORD_REPLAY_LETTER_OFFSET * inGameMenu.GameObjectScalar, 0.0f, -5.0f);
 
 			// Fetch Letter Label
 			letterLabels[i] = letterObjects[i].FindChild("Letter").GetComponent<UILabel>();
@@ -102,7 +102,7 @@ public class WordReplay : MonoBehaviour
 		Reset();
 
 		// Calculate delay
-		float delay = Constants.WORD_REPLAY_LETTER_DELAY > 0.0f ? Constants.WORD_REPLAY_LETTER_DELAY : 1.0f / letters.Count;
+		float delay = Constants.WORD_REPLAY_LETTER_DELAY > 0.0f ? Constants.WORD_REPLAY_LETTER_DELAY : Constants.WORD_REPLAY_DURATION / letters.Count;
 		replayActive = true;
 
 		int currentLetter = 0;
@@ -130,7 +130,7 @@ public class WordReplay : MonoBehaviour
 			new Vector2(targetScale * 2.0f, targetScale * 2.0f) * inGameMenu.GameObjectScalar;
 
 		// Wait
-		yield return new WaitForSeconds(1.0f);
+		yield return new WaitForSeconds(Constants.WORD_REPLAY_SCORE_STATIC);
 
 		// Set new target scale
 		targetLetterObjectScale = Vector3.zero;
@@ -148,7 +148,7 @@ public class WordReplay : MonoBehaviour
 		else
 			targetScale = 0.0f;
 
-		yield return new WaitForSeconds(2.0f);
+		yield return new WaitForSeconds(Constants.WORD_REPLAY_VISIBLE_DURATION);
 
 		// Complete Execution of Replay
 		HandleComplete(true);
@@ -159,7 +159,7 @@ public class WordReplay : MonoBehaviour
 		if (replayActive)
 		{
 			// Animate letters
-			for (int i = 0; i < 14; i++)
+			for (int i = 0; i < Constants.MAX_SLOTS_VISIBLE; i++)
 			{
 				if (!string.IsNullOrEmpty(letterLabels[i].text))
 					letterObjects[i].localScale = Vector2.Lerp(letterObjects[i].localScale, targetLetterObjectScale, Time.deltaTime * 15.0f);
@@ -175,7 +175,7 @@ public class WordReplay : MonoBehaviour
 				if (targetScoreLabelPosition != Vector3.zero)
 				{
 					// Slowly base score label towards target
-					scoreTransform.position = Vector2.Lerp(scoreTransform.position, targetScoreLabelPosition, (Time.time - startTime) * 0.75f);
+					scoreTransform.position = Vector2.Lerp(scoreTransform.position, targetScoreLabelPosition, (Time.time - startTime) * Constants.SCORE_LERP_SPEED);
 
 					// Check if the distance has become smaller
 					if (Vector2.Distance(scoreTransform.position, targetScoreLabelPosition) < 0.005f)
@@ -241,7 +241,7 @@ public class WordReplay : MonoBehaviour
 	{
 		targetLetterObjectScale = letterObjectScale;
 
-		for (int i = 0; i < 14; i++)
+		for (int i = 0; i < Constants.MAX_SLOTS_VISIBLE; i++)
 		{
 			letterObjects[i].localScale = Vector3.zero;
 			letterLabels[i].text = string.Empty;
