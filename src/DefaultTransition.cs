@@ -8,10 +8,6 @@ public class DefaultTransition : TransitionObject
 {
 	private UILabel loadingText;
 	
-	public DefaultTransition()
-	{
-	}
-	
 	public override void Initialize ()
 	{
 		if(!initialized)

@@ -12,10 +12,6 @@ public class EqualizingTransition : TransitionObject
 	private GameObject playerGlove;
 	private GameObject opponentGlove;
 	
-	public EqualizingTransition()
-	{
-	}
-	
 	public override void Initialize ()
 	{
 		if(!initialized)

@@ -6,8 +6,6 @@ public static class HandleData
 {
 		public const string SAVE_ID = "SaveData";
 
-		static Dictionary<string, int> dc;
-
 		public static bool HANDLE_DATA = true;
 
 		public static double UnixTime(double initTime, float elapsed) {
@@ -116,7 +114,7 @@ public static class HandleData
 		public static int StringToInt(int original, string data)
 		{
 			if(!string.IsNullOrEmpty(data))
-				return (int)Mathf.RoundToInt(float.Parse(data));
+				return Mathf.RoundToInt(float.Parse(data));
 			return original;
 		}
 

@@ -2028,15 +2028,15 @@ public class InGameMenu : Menu
 
 	private int GetNumberOfOccupiedSlots()
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < activeSlots.Count; i++)
 		{
 			if (activeSlots[i].GameTileAssigned != null)
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	/// <summary>

@@ -34,10 +34,6 @@ public class MatchBeginsTransition : TransitionObject
 	
 	private Vector3 baseScale = Vector3.one;
 	
-	public MatchBeginsTransition()
-	{
-	}
-	
 	public override void Enable ()
 	{
 		AudioManager.Instance.Stop("INTRO", false);

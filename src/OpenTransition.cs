@@ -11,10 +11,6 @@ public class OpenTransition : TransitionObject
 	private UILabel opponentName;
 	private GameObject playerGlove;
 	
-	public OpenTransition()
-	{
-	}
-	
 	public override void Initialize ()
 	{
 		if(!initialized)

@@ -42,10 +42,6 @@ public class ResultTransition : TransitionObject
 	
 	private UILabel titleLabel;
 	
-	public ResultTransition()
-	{
-	}
-	
 	public override void Initialize ()
 	{
 		if(!initialized)

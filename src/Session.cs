@@ -619,8 +619,6 @@ public class SessionComparer : IComparer<Session>
 	static Session s1;
 	static Session s2;
 	
-	public SessionComparer(){}
-	
 	public int Compare( Session a, Session b )
 	{
 		s1 = a;

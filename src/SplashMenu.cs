@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class SplashMenu : Menu
 {
-	public SplashMenu()
-	{
-	}
-	
 	/// <summary>
 	/// Persisted in PlayerPrefs, so a pending social login survives the app being killed by the
 	/// login flow; cleared in Hide.

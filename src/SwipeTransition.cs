@@ -6,10 +6,6 @@ using UnityEngine;
 /// </summary>
 public class SwipeTransition : TransitionObject
 {
-	public SwipeTransition()
-	{
-	}
-	
 	public override IEnumerator Transition ()
 	{
 		if(cachedTransform != null)

@@ -13,10 +13,6 @@ public class TransitionObject : MonoBehaviour
 	
 	protected Vector3 targetPosition = Vector3.zero;
 	
-	public TransitionObject()
-	{
-	}
-	
 	public Transform CachedTransform
 	{
 		get { return cachedTransform; }

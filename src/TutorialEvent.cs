@@ -28,8 +28,6 @@ public class TutorialEvent
 	Booster.BoosterType boosterType;
 	bool startSession = false;
 
-	static Dictionary<string, int> db;
-
 	public TutorialEvent(string[] columns) {
 		foreach (string data in columns) {
 			string[] casedata = data.Split('=');
