@@ -45,7 +45,7 @@ public static class Scene
 				SetField(script, "toggleButtons", Enumerable.Range(1, 6).Select(i => Child(menu, "ToggleButton" + i).gameObject).ToArray());
 			// A link button whose inspector URL is the feedback form (Constants.FEEDBACK_URL, which no code reads).
 			if (script is SettingsMenu)
-				Child(menu, "FEEDBACK_BUTTON").gameObject.AddComponent<WebviewButton>().URL = Constants.FEEDBACK_URL;
+				Child(menu, "FEEDBACK_BUTTON").gameObject.AddComponent<WebViewButton>().URL = Constants.FEEDBACK_URL;
 			if (script is BeginTurnMenu)
 				BoosterCheckboxes(menu);
 		}

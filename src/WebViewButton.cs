@@ -1,12 +1,8 @@
 using UnityEngine;
 
-public class WebviewButton : MonoBehaviour
+public class WebViewButton : MonoBehaviour
 {
 	public string URL;
-	
-	public WebviewButton()
-	{
-	}
 	
 	/// <summary>
 	/// The click opens the URL set on this component.
